@@ -1,0 +1,42 @@
+-- Schema of the bulk-bill validation console: every table the code names, every function it
+-- calls, and the master data the jobs need. Loaded into a fresh database by scripts/services.sh.
+
+-- ============================================================================================
+-- Tariff rates (read by ZALDENIX.CALCULATION through get_tariff_rates)
+-- One row per slab of one charge of one tariff, valid from EFFECTIVE_FROM until EFFECTIVE_TO.
+-- TARIFF_CODE 0 holds rates that apply to every tariff without rows of its own.
+-- ============================================================================================
+CREATE TABLE "TARIFF_RATES" (
+    "ID" serial PRIMARY KEY,
+    "TARIFF_CODE" integer NOT NULL,
+    "CHARGE_TYPE" varchar(30) NOT NULL,
+    "SLAB_FROM" numeric NOT NULL DEFAULT 0,
+    "SLAB_TO" numeric,
+    "RATE" numeric NOT NULL,
+    "EFFECTIVE_FROM" date NOT NULL DEFAULT '2000-01-01',
+    "EFFECTIVE_TO" date
+);
+
+-- The slabs of one charge in force on a date: the tariff's own rows, else those of tariff 0.
+CREATE FUNCTION get_tariff_rates(tariff_code integer, charge_type text, on_date date)
+RETURNS TABLE(slab_from numeric, slab_to numeric, rate numeric) AS $$
+    SELECT r."SLAB_FROM", r."SLAB_TO", r."RATE"
+      FROM "TARIFF_RATES" r
+     WHERE r."CHARGE_TYPE" = charge_type
+       AND r."TARIFF_CODE" = (SELECT CASE WHEN EXISTS (SELECT 1 FROM "TARIFF_RATES" t
+                                                        WHERE t."TARIFF_CODE" = tariff_code
+                                                          AND t."CHARGE_TYPE" = charge_type)
+                                          THEN tariff_code ELSE 0 END)
+       AND r."EFFECTIVE_FROM" <= on_date
+       AND (r."EFFECTIVE_TO" IS NULL OR r."EFFECTIVE_TO" >= on_date)
+     ORDER BY r."SLAB_FROM";
+$$ LANGUAGE sql STABLE;
+
+-- Rates: units, energy, fixed and demand charges (tariff engine part 1)
+-- END rates part 1
+
+-- Rates: FAC, TOD, power factor, demand penalty, tax, electricity duty (tariff engine part 2)
+-- END rates part 2
+
+-- Rates: rebates, credits, subsidy, surcharge, TMC, CT/PT (tariff engine part 3)
+-- END rates part 3

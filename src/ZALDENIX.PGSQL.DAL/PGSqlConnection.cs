@@ -1,0 +1,110 @@
+using System;
+using System.Configuration;
+using System.Data;
+using Npgsql;
+
+namespace ZALDENIX.PGSQL.DAL
+{
+    /// <summary>
+    /// Thin access layer over PostgreSQL. The connection string comes from the App.config
+    /// connection string of the given name (pgSql by default), with the password passed in.
+    /// Commands given by name run as database functions with their named parameters; every
+    /// call opens its own connection and commits on its own.
+    /// </summary>
+    public class PGSqlConnection
+    {
+        private readonly string connectionString;
+
+        static PGSqlConnection()
+        {
+            // Functions are called as SELECT * FROM fn(...), with output parameters read from its row.
+            AppContext.SetSwitch("Npgsql.EnableStoredProcedureCompatMode", true);
+        }
+
+        public PGSqlConnection(string password) : this(password, "pgSql")
+        {
+        }
+
+        public PGSqlConnection(string password, string connectionName)
+        {
+            connectionString = ConfigurationManager.ConnectionStrings[connectionName].ConnectionString + ";Password=" + password;
+        }
+
+        /// <summary>Runs the function and returns its rows.</summary>
+        public DataTable FetchDataTable(NpgsqlCommand command)
+        {
+            DataTable dt = new DataTable();
+            using (NpgsqlConnection con = new NpgsqlConnection(connectionString))
+            {
+                con.Open();
+                command.Connection = con;
+                command.CommandType = CommandType.StoredProcedure;
+                using (NpgsqlDataAdapter da = new NpgsqlDataAdapter(command))
+                {
+                    da.Fill(dt);
+                }
+            }
+            return dt;
+        }
+
+        /// <summary>
+        /// Runs the function and returns the values of the first outputCount output parameters
+        /// named in outputParameterNames, in that order; a database NULL comes back as null.
+        /// </summary>
+        public string[] Execute(NpgsqlCommand command, string[] outputParameterNames, int outputCount)
+        {
+            string[] values = new string[outputCount];
+            using (NpgsqlConnection con = new NpgsqlConnection(connectionString))
+            {
+                con.Open();
+                command.Connection = con;
+                command.CommandType = CommandType.StoredProcedure;
+                command.ExecuteNonQuery();
+            }
+            for (int i = 0; i < outputCount; i++)
+            {
+                object value = command.Parameters[outputParameterNames[i]].Value;
+                values[i] = value == null || value is DBNull ? null : Convert.ToString(value);
+            }
+            return values;
+        }
+
+        /// <summary>Runs SQL text of one or more statements; an empty text does nothing.</summary>
+        public void ExecuteQry(string query)
+        {
+            if (string.IsNullOrEmpty(query))
+            {
+                return;
+            }
+            using (NpgsqlConnection con = new NpgsqlConnection(connectionString))
+            {
+                con.Open();
+                using (NpgsqlCommand cmd = new NpgsqlCommand(query, con))
+                {
+                    cmd.ExecuteNonQuery();
+                }
+            }
+        }
+
+        /// <summary>Returns the first column of the first row of the query.</summary>
+        public object get_value(string query)
+        {
+            using (NpgsqlConnection con = new NpgsqlConnection(connectionString))
+            {
+                con.Open();
+                using (NpgsqlCommand cmd = new NpgsqlCommand(query, con))
+                {
+                    return cmd.ExecuteScalar();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Every statement commits on its own, so no transaction is ever open here and there is
+        /// nothing to roll back; calling it, once or more, is safe.
+        /// </summary>
+        public void RollBackTrans()
+        {
+        }
+    }
+}
