@@ -1,12 +1,16 @@
-using System;
-using System.Collections.Generic;
-using System.Data;
-using Npgsql;
+// Stand-in for Nancy.Json.JavaScriptSerializer (Nancy is not served for .NET 10): Serialize hands
+// on to Newtonsoft.Json, writing public fields and properties with the first letter of each
+// name lower-cased, as Nancy's serializer does by default.
+using Newtonsoft.Json;
+using Newtonsoft.Json.Serialization;
 
 namespace Nancy.Json
 {
     public class JavaScriptSerializer
     {
-        public string Serialize(object obj) { throw new NotImplementedException(); }
+        public string Serialize(object obj)
+        {
+            return JsonConvert.SerializeObject(obj, new JsonSerializerSettings { ContractResolver = new CamelCasePropertyNamesContractResolver() });
+        }
     }
 }

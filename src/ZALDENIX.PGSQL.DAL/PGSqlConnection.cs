@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Configuration;
 using System.Data;
 using Npgsql;
@@ -14,12 +15,6 @@ namespace ZALDENIX.PGSQL.DAL
     public class PGSqlConnection
     {
         private readonly string connectionString;
-
-        static PGSqlConnection()
-        {
-            // Functions are called as SELECT * FROM fn(...), with output parameters read from its row.
-            AppContext.SetSwitch("Npgsql.EnableStoredProcedureCompatMode", true);
-        }
 
         public PGSqlConnection(string password) : this(password, "pgSql")
         {
@@ -37,8 +32,7 @@ namespace ZALDENIX.PGSQL.DAL
             using (NpgsqlConnection con = new NpgsqlConnection(connectionString))
             {
                 con.Open();
-                command.Connection = con;
-                command.CommandType = CommandType.StoredProcedure;
+                AsFunctionCall(command, con);
                 using (NpgsqlDataAdapter da = new NpgsqlDataAdapter(command))
                 {
                     da.Fill(dt);
@@ -57,16 +51,45 @@ namespace ZALDENIX.PGSQL.DAL
             using (NpgsqlConnection con = new NpgsqlConnection(connectionString))
             {
                 con.Open();
-                command.Connection = con;
-                command.CommandType = CommandType.StoredProcedure;
-                command.ExecuteNonQuery();
-            }
-            for (int i = 0; i < outputCount; i++)
-            {
-                object value = command.Parameters[outputParameterNames[i]].Value;
-                values[i] = value == null || value is DBNull ? null : Convert.ToString(value);
+                AsFunctionCall(command, con);
+                using (NpgsqlDataReader reader = command.ExecuteReader())
+                {
+                    bool hasRow = reader.Read();
+                    for (int i = 0; i < outputCount; i++)
+                    {
+                        object value = hasRow ? reader[outputParameterNames[i]] : null;
+                        values[i] = value == null || value is DBNull ? null : Convert.ToString(value);
+                    }
+                }
             }
             return values;
+        }
+
+        /// <summary>
+        /// Turns a command that names a function into SELECT * FROM fn("p" := @p, ...) over its
+        /// input parameters; output parameters are the columns of the row it returns.
+        /// </summary>
+        private static void AsFunctionCall(NpgsqlCommand command, NpgsqlConnection con)
+        {
+            List<string> arguments = new List<string>();
+            List<NpgsqlParameter> outputs = new List<NpgsqlParameter>();
+            foreach (NpgsqlParameter parameter in command.Parameters)
+            {
+                if (parameter.Direction == ParameterDirection.Output)
+                {
+                    outputs.Add(parameter);
+                }
+                else
+                {
+                    arguments.Add("\"" + parameter.ParameterName + "\" := @" + parameter.ParameterName);
+                }
+            }
+            foreach (NpgsqlParameter parameter in outputs)
+            {
+                command.Parameters.Remove(parameter);
+            }
+            command.CommandText = "SELECT * FROM " + command.CommandText + "(" + string.Join(", ", arguments) + ")";
+            command.Connection = con;
         }
 
         /// <summary>Runs SQL text of one or more statements; an empty text does nothing.</summary>
