@@ -10,7 +10,15 @@ namespace Nancy.Json
     {
         public string Serialize(object obj)
         {
-            return JsonConvert.SerializeObject(obj, new JsonSerializerSettings { ContractResolver = new CamelCasePropertyNamesContractResolver() });
+            return JsonConvert.SerializeObject(obj, new JsonSerializerSettings { ContractResolver = new FirstLetterLowerCaseResolver() });
+        }
+
+        private class FirstLetterLowerCaseResolver : DefaultContractResolver
+        {
+            protected override string ResolvePropertyName(string propertyName)
+            {
+                return char.ToLowerInvariant(propertyName[0]) + propertyName.Substring(1);
+            }
         }
     }
 }
