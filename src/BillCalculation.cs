@@ -274,7 +274,7 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
         /// </summary>
         public ValidateBulkFile SaveBulkBill(List<BillGeneration> listBillGenerate, int userId, int fileId, int locCode)
         {
-            ValidateBulkFile obj = new ValidateBulkFile();
+            ValidateBulkFile obj = new ValidateBulkFile() { listErrorValidation = new List<ErrorValidation>() };
             string[] arr = new string[2];
             BillGeneration objCalcDetails = new BillGeneration();
             int iClientCode = Convert.ToInt32(System.Configuration.ConfigurationManager.AppSettings["CLIENTCODE"] ?? "200");
@@ -407,12 +407,12 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
 
                     if (List.sMRCode == "") { List.sMRCode = lstData[i].sMRCode; }
                     if (List.sMRCode == "") { List.sMRCode = lstData[i].sInfyMRCode; }
-                    System.Console.WriteLine("Saving bill for the account id " + objCalcDetails.shiddenAccountid + " present in file - " + fileId);
+                    System.Console.WriteLine("Saving bill for the account id " + List.shiddenAccountid + " present in file - " + fileId);
                     // retData[0] holds the bill number assigned by the save.
                     retData = objCalcDetails.SaveDetails(List, userId, objDAL, fileId);
                     PGSqlConnection objDAL1 = new PGSqlConnection(Convert.ToString(System.Configuration.ConfigurationManager.AppSettings["pgSQLPassword"]));
                     ValidateBulkFile objValidateBulkFile = new ValidateBulkFile();
-                    objValidateBulkFile.UpdateStatusCount(objCalcDetails.shiddenAccountid, fileId,"SUCCESSBILLING", locCode);
+                    objValidateBulkFile.UpdateStatusCount(List.shiddenAccountid, fileId,"SUCCESSBILLING", locCode);
                     UpdateBillingFileDownloadStatus(objCalcDetails.sMRCode, objCalcDetails.sReadingDate);
                     // Billnumber on objCalcDetails ends up holding the number of the last bill
                     // saved.

@@ -1933,7 +1933,7 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                     objCalc.GJ_sRuralRebateName = objGetRuralRebate1.clsGetRuralRbt.sRuralRebateName;
                     objCalc.GJ_RuralRebateRate = objGetRuralRebate1.clsGetRuralRbt.RebateRate;
                     objCalc.GJRuralRebateDetails = objGetRuralRebate1.clsGetRuralRbt.RuralRebateDetails;
-                    objCalc.GJ_Single_Con_RuralRebate = objGetRuralRebate.clsGetRuralRbt.Single_Con_RuralRebate;
+                    objCalc.GJ_Single_Con_RuralRebate = objGetRuralRebate1.clsGetRuralRbt.Single_Con_RuralRebate;
 
                     #endregion Rural Rebate
 
@@ -2029,8 +2029,8 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                             objCalc.GJ_AdjforPrint = objGetRebate1.objclsGetRebate.AdjforPrint;
                             objCalc.GJ_Rebate = objGetRebate1.objclsGetRebate.Rebate;
                             objCalc.GJ_RebateforPrint = objGetRebate1.objclsGetRebate.RebateforPrint;
-                            objCalc.sRebateName = objGetRebate1.objclsGetRebate.sRebateName;
-                            objCalc.GJRebateDetails = "Total " + objCalc.sRebateName + " Rebate = -" + objGetRebate1.objclsGetRebate.RebateDetails;
+                            objCalc.GJ_sRebateName = objGetRebate1.objclsGetRebate.sRebateName;
+                            objCalc.GJRebateDetails = "Total " + objCalc.GJ_sRebateName + " Rebate = -" + objGetRebate1.objclsGetRebate.RebateDetails;
                             objCalc.GJ_Single_Rebate = objGetRebate1.objclsGetRebate.Single_Rebate;
                         }
                     }

@@ -44,19 +44,19 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                     str176 = "INSERT INTO \"TBLLEDGER_TOD_READINGS\"(\"LT_ACCOUNT_ID\", \"LT_LOC_CODE\", \"LT_BO_BILLNO\", \"LT_READING_DATE\", \"LT_TOD_ZERO_IR\", \"LT_TOD_ZERO_FR\", \"LT_TOD_ONE_IR\", \"LT_TOD_ONE_FR\", \"LT_TOD_TWO_IR\", \"LT_TOD_TWO_FR\", \"LT_TOD_THREE_IR\", \"LT_TOD_THREE_FR\", \"LT_TOD_ZERO_UNITS\", \"LT_TOD_ONE_UNITS\", \"LT_TOD_TWO_UNITS\", \"LT_TOD_THREE_UNITS\", \"LT_TOD_CHARGES\",\"LT_TOD_ZERO_MD\",\"LT_TOD_ONE_MD\",\"LT_TOD_TWO_MD\",\"LT_TOD_THREE_MD\")";
                     str176 = str176 + " VALUES ('" + objCalcDetails.shiddenAccountid + "','" + objCalcDetails.sSubdivCode + "','BillNo','" + objCalcDetails.sReadingDate + "','" + objCalcDetails.TODIRMorningPeak + "','" + objCalcDetails.TODFRMorningPeak + "','" + objCalcDetails.TODIRNormalPeak + "','" + objCalcDetails.TODFRNormalPeak + "','" + objCalcDetails.TODIRONPeak + "','" + objCalcDetails.TODFROnPeak + "','" + objCalcDetails.TODIROffPeak + "','" + objCalcDetails.TODFROffPeak + "','" + objCalcDetails.TODMorningPeakCons + "','" + objCalcDetails.TODNormalPeakCons + "','" + objCalcDetails.TODONPeakCons + "','" + objCalcDetails.TODOffPeakCons + "','" + objCalcDetails.TODCharges + "','" + objCalcDetails.TODMDMorningPeak + "','" + objCalcDetails.TODMDNormalPeak + "','" + objCalcDetails.TODMDONPeak + "','" + objCalcDetails.TODMDOffPeak + "')";
                 }
-                if (isSolarRoffTopAvail == 1)
+                if (objCalcDetails.isSolarRoffTopAvail == 1)
                 {
                     str177 = string.Empty;
                     str177 = "INSERT INTO \"TBLLEDGER_SRTP_READINGS\"(\"LS_ACCOUNT_ID\", \"LS_LOC_CODE\", \"LS_BO_BILLNO\", \"LS_READING_DATE\", \"LS_EXPORT_IR\", \"LS_EXPORT_FR\", \"LS_METER_CONST\", \"LS_CONSUMPTION\",\"LS_EXPORT_IR_KVAH\", \"LS_EXPORT_FR_KVAH\")";
                     str177 = str177 + " VALUES ('" + objCalcDetails.shiddenAccountid + "','" + objCalcDetails.sSubdivCode + "','BillNo','" + objCalcDetails.sReadingDate + "','" + objCalcDetails.dExpPreviousReading + "','" + objCalcDetails.dExpPresentReading + "','" + objCalcDetails.MeterConstantSecondary + "','" + Math.Round(((objCalcDetails.dExpPresentReading - objCalcDetails.dExpPreviousReading) * objCalcDetails.MeterConstant), 0) + "','" + objCalcDetails.dExpPreviousReadingKVAh + "','" + objCalcDetails.dExpPresentReadingKVAh + "')";
                 }
-                if (sTariff.ToUpper().Contains("HT") || (isSolarRoffTopAvail == 1))
+                if (objCalcDetails.sTariff.ToUpper().Contains("HT") || (objCalcDetails.isSolarRoffTopAvail == 1))
                 {
                     str178 = string.Empty;
                     str178 = "INSERT INTO \"TBLLEDGER_OTHER_CHARGES\"(\"LOC_ACCOUNT_ID\", \"LOC_LOC_CODE\", \"LOC_BILLNO\", \"LOC_READING_DATE\", \"LOC_CAPTIVE_ENERGY\", \"LOC_NONCAPTIVE_ENERGY\", \"LOC_TOTAL_WHEELING_ENERGY\", \"LOC_CROSS_SUBSIDY_CHARGES\", \"LOC_ADD_SURCHARGES\", \"LOC_WHEELING_TAX\", \"LOC_EC_WHEELING_OA_CONSUM_CHARGES\", \"LOC_SUB_MTR_CONSUMP\", \"LOC_ADD_ENERGY_PROC_AMT\", \"LOC_PAYABLE_FOR_CONSUMER\", \"LOC_VOLATGE_REBATE\", \"LOC_EC_SRTPV_CONSUM_CHARGES\", \"LOC_V_COLLECTID\")";
                     str178 = str178 + " VALUES ('" + objCalcDetails.shiddenAccountid + "','" + objCalcDetails.sSubdivCode + "','BillNo','" + objCalcDetails.sReadingDate + "','" + objCalcDetails.dCaptiveEnergy + "','" + objCalcDetails.dNonCaptiveEnergy + "','" + objCalcDetails.dTotalWheeledEnergy + "','" + objCalcDetails.dCrossSubsidyCharges + "','" + objCalcDetails.dAdditionalChargesNonCaptiveRegenrators + "','" + objCalcDetails.dWheeledEnergyCaptiveTax + "','" + objCalcDetails.dECTaxWheeledOAConsum + "','" + objCalcDetails.dSubMeterConsumption + "','" + objCalcDetails.dAdditionalChargesEnergyProcuredAmount + "','" + objCalcDetails.dPayableforConsumer + "','" + objCalcDetails.VoltageRebate + "','" + objCalcDetails.dECTaxSRFTP + "','" + objCalcDetails.sVcollectNo + "')";
                 }
-                if (dNetConsumptionSecondary > 0.0)
+                if (objCalcDetails.dNetConsumptionSecondary > 0.0)
                 {
                     str179 = string.Empty;
                     str179 = "INSERT INTO \"TBLLEDGER_SECONDARY_READINGS\" (\"LSR_ACCOUNT_ID\",\"LSR_BILLNO\",\"LSR_IR\",\"LSR_FR\",\"LSR_CONSTANT\" ,\"LSR_UNITS\" )";

@@ -1580,7 +1580,7 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                     ErrorValidation calulateErrorValidation = new ErrorValidation()
                     {
                         columnName = "CONSUMER_ID",
-                        columnNumber = "2",
+                        columnNumber = "1",
                         rowNumber = Convert.ToString(i),
                         message = $"Consumer ID {accountID} : belongs to TOD, cannot get billed in the Bulk Billing",
                         Type = "CONSUMER_ID"
@@ -1592,7 +1592,7 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                     ErrorValidation calulateErrorValidation = new ErrorValidation()
                     {
                         columnName = "CONSUMER_ID",
-                        columnNumber = "2",
+                        columnNumber = "1",
                         rowNumber = Convert.ToString(i),
                         message = $"Consumer ID {accountID} : belongs to Open Access, cannot get billed in the Bulk Billing",
                         Type = "CONSUMER_ID"
@@ -1605,7 +1605,7 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                     ErrorValidation calulateErrorValidation = new ErrorValidation()
                     {
                         columnName = "CONSUMER_ID",
-                        columnNumber = "2",
+                        columnNumber = "1",
                         rowNumber = Convert.ToString(i),
                         message = $"Consumer ID {accountID} : having more than one meter ,cannot get billed in the Bulk Billing",
                         Type = "CONSUMER_ID"
