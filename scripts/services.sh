@@ -3,7 +3,7 @@
 #   PostgreSQL 15 on 127.0.0.1:5432 with the database "bulkbill" loaded from db/schema.sql,
 #   OpenSSH sshd on 127.0.0.1:2222 serving SFTP to the local user of the SFTPUSER/SFTPPASSWORD settings,
 #   wkhtmltopdf for the PDF stand-in.
-# Running it again reloads the schema into a fresh database and leaves the services running.
+# Running it again does no harm: what is installed, created or running is left as it is.
 set -euo pipefail
 cd "$(dirname "$0")/.."
 setting() { sed -n "s/.*key=\"$1\" value=\"\([^\"]*\)\".*/\1/p" App.config; }
@@ -33,10 +33,13 @@ SET client_min_messages = warning;
 DO \$\$ BEGIN
   IF NOT EXISTS (SELECT 1 FROM pg_roles WHERE rolname = '$DB') THEN CREATE ROLE $DB LOGIN PASSWORD '$DBPASS'; END IF;
 END \$\$;
-DROP DATABASE IF EXISTS $DB WITH (FORCE);
-CREATE DATABASE $DB OWNER $DB;
 SQL
-PGPASSWORD="$DBPASS" psql -q -h 127.0.0.1 -U "$DB" -d "$DB" -v ON_ERROR_STOP=1 -f db/schema.sql >/dev/null
+# The database is created and db/schema.sql loaded once; a later run keeps its data
+# (drop the database by hand to load the schema afresh).
+if ! su postgres -c "psql -lqt" | cut -d'|' -f1 | grep -qw "$DB"; then
+  su postgres -c "createdb -O $DB $DB"
+  PGPASSWORD="$DBPASS" psql -q -h 127.0.0.1 -U "$DB" -d "$DB" -v ON_ERROR_STOP=1 -f db/schema.sql >/dev/null
+fi
 
 # SFTP: a local user, its folders, and an sshd of its own on the SFTP port
 id "$SFTPUSER" >/dev/null 2>&1 || useradd -m -s /bin/bash "$SFTPUSER"
