@@ -36,6 +36,32 @@ $$ LANGUAGE sql STABLE;
 -- END rates part 1
 
 -- Rates: FAC, TOD, power factor, demand penalty, tax, electricity duty (tariff engine part 2)
+-- FAC per billed unit (client 100) and FAC_CONN per connection and billed month (other
+-- clients), by reading date; TOD_* per unit of each time slot; PF_LIMIT, and PF_PENALTY per unit
+-- for each 0.01 of PF below it; BMD_PENALTY per kVA (HT) or kW (LT) of demand above the limit
+-- and month; TAX percent of the energy charge (client 100); ED per unit, monthly slabs.
+INSERT INTO "TARIFF_RATES" ("TARIFF_CODE", "CHARGE_TYPE", "SLAB_FROM", "SLAB_TO", "RATE", "EFFECTIVE_FROM", "EFFECTIVE_TO") VALUES
+    (0, 'FAC', 0, NULL, 0.25, '2000-01-01', '2024-03-31'),
+    (0, 'FAC', 0, NULL, 0.35, '2024-04-01', NULL),
+    (0, 'FAC_CONN', 0, NULL, 20, '2000-01-01', '2024-03-31'),
+    (0, 'FAC_CONN', 0, NULL, 25, '2024-04-01', NULL),
+    (31, 'TOD_MORNING', 0, NULL, 7.80, '2000-01-01', NULL),
+    (31, 'TOD_NORMAL', 0, NULL, 6.50, '2000-01-01', NULL),
+    (31, 'TOD_ON', 0, NULL, 7.80, '2000-01-01', NULL),
+    (31, 'TOD_OFF', 0, NULL, 5.20, '2000-01-01', NULL),
+    (51, 'TOD_MORNING', 0, NULL, 8.40, '2000-01-01', NULL),
+    (51, 'TOD_NORMAL', 0, NULL, 7.00, '2000-01-01', NULL),
+    (51, 'TOD_ON', 0, NULL, 8.40, '2000-01-01', NULL),
+    (51, 'TOD_OFF', 0, NULL, 5.60, '2000-01-01', NULL),
+    (0, 'PF_LIMIT', 0, NULL, 0.90, '2000-01-01', NULL),
+    (0, 'PF_PENALTY', 0, NULL, 0.02, '2000-01-01', NULL),
+    (0, 'BMD_PENALTY', 0, NULL, 100, '2000-01-01', NULL),
+    (51, 'BMD_PENALTY', 0, NULL, 350, '2000-01-01', NULL),
+    (0, 'TAX', 0, NULL, 5, '2000-01-01', NULL),
+    (21, 'ED', 0, 100, 0.10, '2000-01-01', NULL),
+    (21, 'ED', 100, NULL, 0.20, '2000-01-01', NULL),
+    (31, 'ED', 0, NULL, 0.30, '2000-01-01', NULL),
+    (51, 'ED', 0, NULL, 0.40, '2000-01-01', NULL);
 -- END rates part 2
 
 -- Rates: rebates, credits, subsidy, surcharge, TMC, CT/PT (tariff engine part 3)

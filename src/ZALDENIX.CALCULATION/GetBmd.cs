@@ -6,7 +6,17 @@ namespace ZALDENIX.CALCULATION
 {
     public class GetBmd
     {
-        public GetBmd CalcBmd(GetBmd objGetBmd) { throw new NotImplementedException(); }
+        /// <summary>
+        /// LT maximum-demand penalty: the recorded demand (BMD times the meter constant) above the
+        /// sanctioned load in kW at the tariff's BMD_PENALTY rate per kW and billed month.
+        /// </summary>
+        public GetBmd CalcBmd(GetBmd objGetBmd)
+        {
+            clsGetBmd c = objGetBmd.objclsGetBmd;
+            c.RecordedBMD = c.RecordedBMD * c.MeterConstant;
+            c.BMDPenality = c.RecordedBMD > c.Load ? Math.Round((c.RecordedBMD - c.Load) * TariffRates.Rate(c.TariffCode, "BMD_PENALTY", DateTime.Today) * c.BM, 2) : 0;
+            return objGetBmd;
+        }
         public clsGetBmd objclsGetBmd { get; set; }
     }
 

@@ -6,7 +6,16 @@ namespace ZALDENIX.CALCULATION
 {
     public class GetBmdHT
     {
-        public GetBmdHT CalcBmdHT(GetBmdHT objGetBmdHT) { throw new NotImplementedException(); }
+        /// <summary>
+        /// HT maximum-demand penalty: the demand recorded above the contract limit (dContractMDKVA,
+        /// worked out by the caller) at the tariff's BMD_PENALTY rate per kVA and billed month.
+        /// </summary>
+        public GetBmdHT CalcBmdHT(GetBmdHT objGetBmdHT)
+        {
+            clsGetBmdHT c = objGetBmdHT.objclsGetBmdHT;
+            c.BMDPenality = c.dContractMDKVA > 0 ? Math.Round(c.dContractMDKVA * TariffRates.Rate(c.TariffCode, "BMD_PENALTY", DateTime.Today) * c.BM, 2) : 0;
+            return objGetBmdHT;
+        }
         public clsGetBmdHT objclsGetBmdHT { get; set; }
     }
 

@@ -6,7 +6,40 @@ namespace ZALDENIX.CALCULATION
 {
     public class GetElectricityDuty
     {
-        public GetElectricityDuty CalculateElectricityDuty(GetElectricityDuty objGetElectricityDuty) { throw new NotImplementedException(); }
+        /// <summary>
+        /// Electricity duty on the units by the tariff's ED slabs (monthly slabs times the billed
+        /// months). Street lamps (tariff 642) bill the lamp load: 720 hours a month times the lamp
+        /// kW times the load factor, as the validation assesses such accounts.
+        /// </summary>
+        public GetElectricityDuty CalculateElectricityDuty(GetElectricityDuty objGetElectricityDuty)
+        {
+            clsGetElectricityDuty c = objGetElectricityDuty.objclsGetED;
+            c.FinalUnits = c.Units;
+            if (c.TariffCode == 642 && c.LampWatt > 0)
+            {
+                c.EDLoad = c.LampWatt / 1000;
+                c.AverageUnits = 720 * c.EDLoad * c.LoadFactor;
+                c.FinalUnits = c.AverageUnits * c.BM;
+            }
+            objGetElectricityDuty.lstEDSlabDetails = new List<clsGetElectricityDuty>();
+            objGetElectricityDuty.lstEDSlabDetailsTemp = new List<clsGetElectricityDuty>();
+            double duty = 0;
+            foreach (DataRow dr in TariffRates.Fetch(c.TariffCode, "ED", Convert.ToDateTime(c.sReadingDate)).Rows)
+            {
+                double from = Convert.ToDouble(dr["slab_from"]) * c.BM;
+                double to = dr["slab_to"] is DBNull ? c.FinalUnits : Math.Min(c.FinalUnits, Convert.ToDouble(dr["slab_to"]) * c.BM);
+                clsGetElectricityDuty slab = new clsGetElectricityDuty { EDUnitsSlab = Math.Max(to - from, 0), EDRateSlab = Convert.ToDouble(dr["rate"]) };
+                slab.EDSlabAmount = slab.EDUnitsSlab * slab.EDRateSlab;
+                duty = duty + slab.EDSlabAmount;
+                objGetElectricityDuty.lstEDSlabDetails.Add(slab);
+                if (slab.EDUnitsSlab > 0)
+                {
+                    objGetElectricityDuty.lstEDSlabDetailsTemp.Add(slab);
+                }
+            }
+            c.ElectricityDuty = Math.Round(duty, 2);
+            return objGetElectricityDuty;
+        }
         public List<clsGetElectricityDuty> lstEDSlabDetails { get; set; }
         public List<clsGetElectricityDuty> lstEDSlabDetailsTemp { get; set; }
         public clsGetElectricityDuty objclsGetED { get; set; }

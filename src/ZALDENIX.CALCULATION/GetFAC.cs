@@ -6,7 +6,37 @@ namespace ZALDENIX.CALCULATION
 {
     public class GetFAC
     {
-        public GetFAC CaluclateFAC(GetFAC objGetFAC) { throw new NotImplementedException(); }
+        /// <summary>
+        /// Fuel-adjustment charge on the billed units at the FAC rate in force on the reading date.
+        /// The main bill (client 100) first works out the billed units by meter status, as the
+        /// caller does itself for other clients: average statuses bill the average times the months
+        /// plus MC units, no-reading statuses the average times the months, others add MC units.
+        /// The Gruha Jyothi call (GJ_is_eligible 1) charges the subsidised units as given.
+        /// </summary>
+        public GetFAC CaluclateFAC(GetFAC objGetFAC)
+        {
+            clsGetFAC c = objGetFAC.objclsGetFAC;
+            if (c.GJ_is_eligible != 1)
+            {
+                if (c.sCurMnthMeterStatus == "2" || c.sCurMnthMeterStatus == "7" || c.sCurMnthMeterStatus == "35" || c.sCurMnthMeterStatus == "37")
+                {
+                    c.Units = Math.Round(c.AverageUnits * c.BM + c.MCUnits, 2);
+                }
+                else if (c.sCurMnthMeterStatus == "1" || c.sCurMnthMeterStatus == "15" || c.sCurMnthMeterStatus == "28" || c.sCurMnthMeterStatus == "34")
+                {
+                    c.Units = Math.Round(c.AverageUnits * c.BM, 2);
+                }
+                else
+                {
+                    c.Units = c.Units + c.MCUnits;
+                }
+            }
+            double rate = TariffRates.Rate(c.TariffCode, "FAC", Convert.ToDateTime(c.sReadingDate));
+            c.FAC = Math.Round(c.Units * rate, 2);
+            c.FACDetails = c.Units + " x " + rate;
+            objGetFAC.lstFACDetails = new List<clsGetFAC> { new clsGetFAC { dFACUnits = c.Units, dFACRate = rate, dFACAmount = c.FAC } };
+            return objGetFAC;
+        }
         public List<clsGetFAC> lstFACDetails { get; set; }
         public clsGetFAC objclsGetFAC { get; set; }
     }

@@ -6,9 +6,22 @@ namespace ZALDENIX.CALCULATION
 {
     public class GetFACMEPDCL
     {
-        public GetFACMEPDCL CaluclateFAC(GetFACMEPDCL objGetFACMEPDCL) { throw new NotImplementedException(); }
+        /// <summary>
+        /// Fuel-adjustment charge of clients other than 100. The caller passes no units, so the
+        /// charge is the FAC_CONN rate in force on the reading date per connection and billed month.
+        /// </summary>
+        public GetFACMEPDCL CaluclateFAC(GetFACMEPDCL objGetFACMEPDCL)
+        {
+            clsGetFACMEPDCL c = objGetFACMEPDCL.objclsGetFACMEPDCL;
+            double rate = TariffRates.Rate(c.TariffCode, "FAC_CONN", Convert.ToDateTime(c.sReadingDate));
+            double units = c.NoofConn * c.BM;
+            c.FAC = Math.Round(units * rate, 2);
+            c.FACDetails = units + " x " + rate;
+            objGetFACMEPDCL.lstFACDetails = new List<clsGetFAC> { new clsGetFAC { dFACUnits = units, dFACRate = rate, dFACAmount = c.FAC } };
+            return objGetFACMEPDCL;
+        }
         public List<clsGetFAC> lstFACDetails { get; set; }
-        public clsGetFACMEPDCL objclsGetFACMEPDCL { get; set; }
+        public clsGetFACMEPDCL objclsGetFACMEPDCL { get; set; } = new clsGetFACMEPDCL();
     }
 
     public class clsGetFACMEPDCL

@@ -6,7 +6,26 @@ namespace ZALDENIX.CALCULATION
 {
     public class GetPFPenality
     {
-        public double CalcRecordedPF(GetPFPenality objGetPFPenality) { throw new NotImplementedException(); }
+        /// <summary>
+        /// Power-factor penalty: below the tariff's PF_LIMIT, PF_PENALTY per unit for every 0.01
+        /// of shortfall. The recorded PF is used, else the average PF; none recorded, no penalty.
+        /// </summary>
+        public double CalcRecordedPF(GetPFPenality objGetPFPenality)
+        {
+            clsGetPFPenality c = objGetPFPenality.objclsGetPFPenality;
+            double pf = c.RecordedPF > 0 ? c.RecordedPF : c.AveragePF;
+            if (pf <= 0)
+            {
+                return 0;
+            }
+            DateTime onDate = Convert.ToDateTime(c.sReadingDate);
+            double limit = TariffRates.Rate(c.TariffCode, "PF_LIMIT", onDate);
+            if (pf >= limit)
+            {
+                return 0;
+            }
+            return Math.Round(c.iUnits * (limit - pf) * 100 * TariffRates.Rate(c.TariffCode, "PF_PENALTY", onDate), 2);
+        }
         public clsGetPFPenality objclsGetPFPenality { get; set; }
     }
 

@@ -6,7 +6,22 @@ namespace ZALDENIX.CALCULATION
 {
     public class GetTax
     {
-        public GetTax CalcTax(GetTax objGetTax) { throw new NotImplementedException(); }
+        /// <summary>
+        /// Tax (client 100) at the tariff's TAX percentage on the energy charge, TOD peak amounts
+        /// and the wheeled/open-access and SRFTP energy charges (ECTOD). None when TaxExcept is set.
+        /// </summary>
+        public GetTax CalcTax(GetTax objGetTax)
+        {
+            clsGetTax c = objGetTax.objclsGetTax;
+            c.ECTOD = c.EC + c.dECTaxWheeledOAConsum + c.dECTaxSRFTP;
+            if (c.TODFlag == 1)
+            {
+                c.ECTOD = c.ECTOD + c.TODONPeakAmount + c.TODOffPeakAmount;
+            }
+            c.TaxRate = c.TaxExcept != 0 ? 0 : TariffRates.Rate(c.TariffCode, "TAX", DateTime.Today);
+            c.Tax = Math.Round(c.ECTOD * c.TaxRate / 100, 2);
+            return objGetTax;
+        }
         public clsGetTax objclsGetTax { get; set; }
     }
 
