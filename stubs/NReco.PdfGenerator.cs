@@ -1,6 +1,6 @@
 // Stand-in for NReco.PdfGenerator (not served here; it bundles a Windows wkhtmltopdf):
 // GeneratePdf runs Debian's wkhtmltopdf with the HTML on stdin and returns the PDF it writes
-// to stdout.
+// to stdout. Local files may be read, so logos given as file paths show.
 using System;
 using System.Diagnostics;
 using System.IO;
@@ -11,7 +11,7 @@ namespace NReco.PdfGenerator
     {
         public byte[] GeneratePdf(string htmlContent)
         {
-            ProcessStartInfo startInfo = new ProcessStartInfo("/usr/bin/wkhtmltopdf", "-q - -")
+            ProcessStartInfo startInfo = new ProcessStartInfo("/usr/bin/wkhtmltopdf", "-q --enable-local-file-access - -")
             {
                 RedirectStandardInput = true,
                 RedirectStandardOutput = true
