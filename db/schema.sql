@@ -33,6 +33,21 @@ RETURNS TABLE(slab_from numeric, slab_to numeric, rate numeric) AS $$
 $$ LANGUAGE sql STABLE;
 
 -- Rates: units, energy, fixed and demand charges (tariff engine part 1)
+-- EC: energy charge per unit on monthly unit slabs (slab bounds times the billed months and
+-- connections). FC: LT fixed charge per kW per month on kW slabs. DEMAND: HT demand charge per
+-- kVA per month. CABLETV_*: cable TV charge per pole / amplifier per month. EED_FACTOR and
+-- EEC_FACTOR: multiples of the fixed-charge rate and of the last energy rate for excess demand
+-- and excess energy.
+INSERT INTO "TARIFF_RATES" ("TARIFF_CODE", "CHARGE_TYPE", "SLAB_FROM", "SLAB_TO", "RATE") VALUES
+    (21, 'EC', 0, 100, 4.00), (21, 'EC', 100, 200, 5.50), (21, 'EC', 200, NULL, 7.00),
+    (21, 'FC', 0, 1, 60), (21, 'FC', 1, NULL, 80),
+    (31, 'EC', 0, 50, 6.00), (31, 'EC', 50, NULL, 8.00),
+    (31, 'FC', 0, NULL, 100),
+    (51, 'EC', 0, NULL, 6.50),
+    (51, 'DEMAND', 0, NULL, 250),
+    (332, 'EC', 0, NULL, 5.00),
+    (0, 'CABLETV_POLE', 0, NULL, 10), (0, 'CABLETV_LINEAMP', 0, NULL, 25), (0, 'CABLETV_PASSAMP', 0, NULL, 15),
+    (0, 'EED_FACTOR', 0, NULL, 2), (0, 'EEC_FACTOR', 0, NULL, 1);
 -- END rates part 1
 
 -- Rates: FAC, TOD, power factor, demand penalty, tax, electricity duty (tariff engine part 2)

@@ -6,7 +6,30 @@ namespace ZALDENIX.CALCULATION
 {
     public class GetContractDemand
     {
-        public GetContractDemand CaluclateContractDemand(GetContractDemand objGetContractDemand) { throw new NotImplementedException(); }
+        /// <summary>
+        /// HT demand charge: the billed demand (kVA) split over the tariff's DEMAND slabs, each
+        /// part times its monthly rate and the chargeable months.
+        /// </summary>
+        public GetContractDemand CaluclateContractDemand(GetContractDemand objGetContractDemand)
+        {
+            clsGetContractDemand objCD = objGetContractDemand.objclsGetContractDemand;
+            objGetContractDemand.lstFCSlabDetails = new List<clsGetContractDemand>();
+            objGetContractDemand.lstFCSlabDetailsTemp = new List<clsGetContractDemand>();
+            double months = GetFC.Months(objCD.BM, objCD.DTCFailureBM, objCD.Diss_Reconn_BM);
+            objCD.FC = 0;
+            foreach (double[] slab in GetEC.Split(TariffRates.Fetch(objCD.TariffCode, "DEMAND", Convert.ToDateTime(objCD.sReadingDate)), objCD.dContractKVALoad, 1))
+            {
+                clsGetContractDemand objSlab = new clsGetContractDemand { FCUnitsSlab = slab[0], FCRateSlab = slab[1], FCSlabAmount = Math.Round(slab[0] * slab[1] * months, 2) };
+                objGetContractDemand.lstFCSlabDetails.Add(objSlab);
+                if (slab[0] > 0)
+                {
+                    objGetContractDemand.lstFCSlabDetailsTemp.Add(objSlab);
+                    objCD.FC = objCD.FC + objSlab.FCSlabAmount;
+                    objCD.LastFCRate = slab[1];
+                }
+            }
+            return objGetContractDemand;
+        }
         public List<clsGetContractDemand> lstFCSlabDetails { get; set; }
         public List<clsGetContractDemand> lstFCSlabDetailsTemp { get; set; }
         public clsGetContractDemand objclsGetContractDemand { get; set; }

@@ -6,7 +6,26 @@ namespace ZALDENIX.CALCULATION
 {
     public class GetEEDandEEC
     {
-        public void CalcExcesEnergyAndDemand(GetEEDandEEC objGetEEDandEEC) { throw new NotImplementedException(); }
+        /// <summary>
+        /// Excess demand charge: the excess demand times the fixed-charge rate, the months and the
+        /// tariff's EED_FACTOR. Excess energy charge: the virtual excess units times the last
+        /// energy rate and the tariff's EEC_FACTOR.
+        /// </summary>
+        public void CalcExcesEnergyAndDemand(GetEEDandEEC objGetEEDandEEC)
+        {
+            clsGetEEDandEEC objEE = objGetEEDandEEC.objclsGetEEDandEEC;
+            objGetEEDandEEC.lstEEDEECSlabDetails = new List<clsGetEEDandEEC>();
+            double recorded;
+            double excess = GetVEU.Excess(objEE.ClientCode, objEE.TariffCategory, objEE.dContractKVALoad, objEE.Loadkw, objEE.LoadHp, objEE.RecordedBMD, objEE.MeterConstant, objEE.TwoMeterFlag, out recorded);
+            objEE.EED = 0;
+            objEE.EEC = 0;
+            if (excess > 0)
+            {
+                DateTime dtReading = Convert.ToDateTime(objEE.sReadingDate);
+                objEE.EED = excess * objEE.FCRate * objEE.BM * TariffRates.Rate(objEE.TariffCode, "EED_FACTOR", dtReading);
+                objEE.EEC = objEE.VEU * objEE.LastECRate * TariffRates.Rate(objEE.TariffCode, "EEC_FACTOR", dtReading);
+            }
+        }
         public List<clsGetEEDandEEC> lstEEDEECSlabDetails { get; set; }
         public clsGetEEDandEEC objclsGetEEDandEEC { get; set; }
     }

@@ -6,7 +6,18 @@ namespace ZALDENIX.CALCULATION
 {
     public static class GetExportUnits
     {
-        public static double CalculateExpUnits(clsGetExportUnits objclsGetExportUnits) { throw new NotImplementedException(); }
+        /// <summary>
+        /// Exported units: the export meter advance times the secondary meter constant, on the kVAh
+        /// readings for client 200 HT and on the kWh readings otherwise (the field the caller fills).
+        /// </summary>
+        public static double CalculateExpUnits(clsGetExportUnits objclsGetExportUnits)
+        {
+            if (objclsGetExportUnits.clientCode == 200 && objclsGetExportUnits.TariffCategory == "HT")
+            {
+                return (objclsGetExportUnits.dExpPresentReadingKVAh - objclsGetExportUnits.dExpPreviousReadingKVAH) * objclsGetExportUnits.MeterConstantSecondary;
+            }
+            return (objclsGetExportUnits.dExpPresentReading - objclsGetExportUnits.dExpPreviousReading) * objclsGetExportUnits.MeterConstantSecondary;
+        }
     }
 
     public class clsGetExportUnits
