@@ -6,7 +6,41 @@ namespace ZALDENIX.CALCULATION
 {
     public class GetNetAmount
     {
-        public GetNetAmount CalcNetAmount(GetNetAmount objGetNetAmount) { throw new NotImplementedException(); }
+        public GetNetAmount CalcNetAmount(GetNetAmount objGetNetAmount)
+        {
+            clsGetNetAmount objNet = objGetNetAmount.objclsGetNetAmount;
+            // A rebate larger than the charges it comes off is cut to them, so the consumption charges
+            // never go below zero. For example, charges of 40.00 with a rebate of 50.00 keep a rebate of
+            // 40.00 and charges of 0.
+            if (objNet.ConsumptionCharges < 0 && objNet.RebateforPrint > 0)
+            {
+                double dExcess = Math.Min(-objNet.ConsumptionCharges, objNet.RebateforPrint);
+                objNet.RebateforPrint = objNet.RebateforPrint - dExcess;
+                objNet.Rebate = Math.Min(objNet.Rebate, objNet.RebateforPrint);
+                objNet.ConsumptionCharges = objNet.ConsumptionCharges + dExcess;
+                objNet.BillAmount = objNet.BillAmount + dExcess;
+            }
+            // This month's bill: the consumption charges after the GJ subsidy, the other charges of the
+            // month, less the month's credits. Credits larger than the charges leave it negative.
+            objNet.CurrentBillAmnt = Math.Round(objNet.BillAmount + objNet.PFPenality + objNet.TODCharges + objNet.EED + objNet.EEC + objNet.TMCCharges
+                + objNet.Interest + objNet.Others + objNet.MD_CGST + objNet.MD_SGST + objNet.Revised_tariff_diff + objNet.TariffDiffEMIAmount
+                + objNet.dSundryCharges + objNet.dVigilanceCharges + objNet.dDandRFeeCharges + objNet.dDisputeCharges + objNet.InstallmentAmt + objNet.CheckBounceAmt
+                + objNet.dCrossSubsidyCharges + objNet.dAdditionalChargesNonCaptiveRegenrators + objNet.dWheeledEnergyCaptiveTax + objNet.dAdditionalChargesEnergyProcuredAmount
+                - objNet.PromptPayment - objNet.INTOnDep - objNet.AdjforPrint - objNet.GOKforPrint - objNet.ConsCredit - objNet.dPayableforConsumer, 2);
+            // The TDS the consumer declared for the month is deducted from what is payable.
+            if (objNet.isTDS)
+            {
+                objNet.tdsCurrentMonth = objNet.tdsDeclaredAmount;
+                objNet.tdsAmount = objNet.tdsDeclaredAmount;
+            }
+            objNet.NetAmount = Math.Round(objNet.CurrentBillAmnt + objNet.Arrears + objNet.dArrearsTax + objNet.dOLDArrearsTax + objNet.dOLDArrearsTaxInterest + objNet.Misc_TCS_Amt - objNet.tdsAmount, 2);
+            // Payable in whole rupees, halves away from zero. RoundoffAmnt is what rounding added
+            // (negative when it took away), which the next bill credits back as LastRoundOffAmnt. For
+            // example, 1234.60 gives 1235 and 0.40; -12.50 gives -13 and -0.50.
+            objNet.FinalNetAmount = Math.Round(objNet.NetAmount, 0, MidpointRounding.AwayFromZero);
+            objNet.RoundoffAmnt = Math.Round(objNet.FinalNetAmount - objNet.NetAmount, 2);
+            return objGetNetAmount;
+        }
         public clsGetNetAmount objclsGetNetAmount { get; set; }
     }
 

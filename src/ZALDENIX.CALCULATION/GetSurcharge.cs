@@ -6,7 +6,24 @@ namespace ZALDENIX.CALCULATION
 {
     public class GetSurcharge
     {
-        public GetSurcharge CaluclateSurcharge(GetSurcharge objGetSurcharge) { throw new NotImplementedException(); }
+        public GetSurcharge CaluclateSurcharge(GetSurcharge objGetSurcharge)
+        {
+            clsGetSurcharge objSur = objGetSurcharge.objclsGetSurcharge;
+            // Open-access and wheeling charges per unit from the tariff's rates; a cross-subsidy rate the
+            // account already has is kept, and cross subsidy is charged only when enabled.
+            if (objSur.dHTSurChargeCrossSubsidyRate == 0)
+            {
+                objSur.dHTSurChargeCrossSubsidyRate = TariffRates.Rate(objSur.TariffCode, "SURCHARGE_CSS", DateTime.Today, false);
+            }
+            objSur.dHTSurChargeRegenRate = TariffRates.Rate(objSur.TariffCode, "SURCHARGE_ADDL", DateTime.Today, false);
+            objSur.dWheelingCaptiveTaxRate = TariffRates.Rate(objSur.TariffCode, "WHEELING_TAX", DateTime.Today, false);
+            objSur.dAdditionalChargesEnergyProcuredRate = TariffRates.Rate(objSur.TariffCode, "SURCHARGE_ENERGY", DateTime.Today, false);
+            objSur.dCrossSubsidyCharges = objSur.CrossEnable == 1 ? Math.Round(objSur.dOpenAccessConsumed * objSur.dHTSurChargeCrossSubsidyRate, 2, MidpointRounding.AwayFromZero) : 0;
+            objSur.dAdditionalChargesNonCaptiveRegenrators = Math.Round(Convert.ToDouble(objSur.dNonCaptiveEnergy) * objSur.dHTSurChargeRegenRate, 2, MidpointRounding.AwayFromZero);
+            objSur.dWheeledEnergyCaptiveTax = Math.Round(Convert.ToDouble(objSur.dCaptiveEnergy) * objSur.dWheelingCaptiveTaxRate, 2, MidpointRounding.AwayFromZero);
+            objSur.dAdditionalChargesEnergyProcuredAmount = Math.Round(objSur.dOpenAccessConsumed * objSur.dAdditionalChargesEnergyProcuredRate, 2, MidpointRounding.AwayFromZero);
+            return objGetSurcharge;
+        }
         public clsGetSurcharge objclsGetSurcharge { get; set; }
     }
 

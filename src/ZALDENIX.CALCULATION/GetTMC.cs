@@ -6,7 +6,14 @@ namespace ZALDENIX.CALCULATION
 {
     public class GetTMC
     {
-        public GetTMC GetTMCAmount(GetTMC objGetTMC) { throw new NotImplementedException(); }
+        public GetTMC GetTMCAmount(GetTMC objGetTMC)
+        {
+            clsGetTMC objTMC = objGetTMC.objclsGetTMC;
+            // Transformer maintenance, for accounts with a TMC type: the TMC rate per kVA of the
+            // transformer a month. For example, 25 kVA at 10 for 2 months gives 500.
+            objTMC.TMCCharges = objTMC.Type > 0 ? Math.Round(TariffRates.Rate(objTMC.TariffCode, "TMC", Convert.ToDateTime(objTMC.ReadingDay)) * objTMC.DTC_Capacity * Convert.ToDouble(objTMC.BM), 2, MidpointRounding.AwayFromZero) : 0;
+            return objGetTMC;
+        }
         public clsGetTMC objclsGetTMC { get; set; }
     }
 
