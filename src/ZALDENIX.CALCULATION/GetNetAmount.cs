@@ -9,17 +9,6 @@ namespace ZALDENIX.CALCULATION
         public GetNetAmount CalcNetAmount(GetNetAmount objGetNetAmount)
         {
             clsGetNetAmount objNet = objGetNetAmount.objclsGetNetAmount;
-            // A rebate larger than the charges it comes off is cut to them, so the consumption charges
-            // never go below zero. For example, charges of 40.00 with a rebate of 50.00 keep a rebate of
-            // 40.00 and charges of 0.
-            if (objNet.ConsumptionCharges < 0 && objNet.RebateforPrint > 0)
-            {
-                double dExcess = Math.Min(-objNet.ConsumptionCharges, objNet.RebateforPrint);
-                objNet.RebateforPrint = objNet.RebateforPrint - dExcess;
-                objNet.Rebate = Math.Min(objNet.Rebate, objNet.RebateforPrint);
-                objNet.ConsumptionCharges = objNet.ConsumptionCharges + dExcess;
-                objNet.BillAmount = objNet.BillAmount + dExcess;
-            }
             // This month's bill: the consumption charges after the GJ subsidy, the other charges of the
             // month, less the month's credits. Credits larger than the charges leave it negative.
             objNet.CurrentBillAmnt = Math.Round(objNet.BillAmount + objNet.PFPenality + objNet.TODCharges + objNet.EED + objNet.EEC + objNet.TMCCharges
