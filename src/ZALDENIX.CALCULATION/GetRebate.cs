@@ -23,7 +23,8 @@ namespace ZALDENIX.CALCULATION
             objRebate.RebateforPrint = objRebate.Rebate;
             objRebate.Single_Rebate = objRebate.NoofConn > 1 ? Math.Round(objRebate.Rebate / objRebate.NoofConn, 2, MidpointRounding.AwayFromZero) : objRebate.Rebate;
             objRebate.RebateDetails = objRebate.Rebate.ToString("0.00");
-            // Ids 1-6 and 12 are the consumer rebates; HT accounts pass their supply-voltage class.
+            // Ids 1-6 and 12 are the consumer rebates; HT accounts pass their supply-voltage class (in kV,
+            // for example 33).
             switch (rebateId)
             {
                 case 1: objRebate.sRebateName = "PowerLoom"; break;
