@@ -8,9 +8,10 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE.Tests
 {
     /// <summary>
     /// Rebates, credits, TDS and the net amount through BillGeneration.CalculateBill, on a row filled
-    /// as BillCalculation.CalculateBulkBill maps a stored row (CLIENTCODE 200). Rates: db/schema.sql,
-    /// part 3 (tariff 21: rural rebate 0.50 a unit; rebates a unit: solar 0.50, power loom 1.25,
-    /// MSME 0.30; CT/PT 1 100 a month; TMC 10 a kVA a month).
+    /// as BillCalculation.CalculateBulkBill maps a stored row (CLIENTCODE 200). Rates of db/schema.sql:
+    /// tariff 21 bills 100 units and 5 kW with EC 400 (100 x 4), FC 380 (60 + 4 x 80), FAC 25 (one
+    /// connection-month) and duty 10 (100 x 0.10), 815 in all; part 3: rural rebate 0.50 a unit,
+    /// rebates a unit solar 0.50, power loom 1.25, MSME 0.30; CT/PT 1 100 a month; TMC 10 a kVA a month.
     /// </summary>
     public class TariffPart3Tests
     {
@@ -29,11 +30,11 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE.Tests
 
         // The last matching flag sets the rebate; a reading after the rebate's end date gets none.
         [Theory]
-        [InlineData(3, 0, 0, "", 50.00, "Total Solar Rebate = -50.00")]
-        [InlineData(3, 1, 0, "", 125.00, "Total PowerLoom Rebate = -125.00")]
-        [InlineData(0, 0, 12, "", 30.00, "Total MSME = -30.00")]
-        [InlineData(3, 0, 0, "2024-03-31", 0.00, "Total Solar Rebate = -0.00")]
-        public void RebatesComeOffTheConsumptionCharges(int solar, int ploom, int rebateId, string endDate, double rebate, string details)
+        [InlineData(3, 0, 0, "", 50.00, "Total Solar Rebate = -50.00", 715.00)]
+        [InlineData(3, 1, 0, "", 125.00, "Total PowerLoom Rebate = -125.00", 640.00)]
+        [InlineData(0, 0, 12, "", 30.00, "Total MSME = -30.00", 735.00)]
+        [InlineData(3, 0, 0, "2024-03-31", 0.00, "Total Solar Rebate = -0.00", 765.00)]
+        public void RebatesComeOffTheConsumptionCharges(int solar, int ploom, int rebateId, string endDate, double rebate, string details, double consumption)
         {
             BillGeneration row = Row("C3REB" + solar + ploom + rebateId, 3);
             row.iSolarRebate = solar;
@@ -49,15 +50,15 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE.Tests
             Assert.Equal(details, bill.RebateDetails);
             Assert.Equal(50.00, bill.RuralRebate);
             Assert.Equal("Rural Rebate", bill.sRuralRebateName);
-            Assert.Equal(Math.Round(bill.FC + bill.EC + bill.FAC + bill.Tax - 50.00 - rebate, 2), Math.Round(bill.ConsumptionCharges, 2));
+            Assert.Equal(consumption, bill.ConsumptionCharges);  // 815 - 50 rural - rebate
         }
 
         // A reading that bills the door-locked months credits back their DL amount with the CCB
         // credit; the last round-off is credited too. CT/PT and TMC are charged for client 200.
         [Theory]
-        [InlineData("3", 150.00)]
-        [InlineData("2", 30.00)]
-        public void CreditsComeOffTheCurrentBill(string status, double credit)
+        [InlineData("3", 150.00, 914.60, 1115)]  // 815 + 100 CT/PT - 50 rural - 50 solar + 250 TMC - 150 - 0.40
+        [InlineData("2", 30.00, 724.60, 925)]    // no units: 380 FC + 25 FAC + 100 CT/PT + 250 TMC - 30 - 0.40
+        public void CreditsComeOffTheCurrentBill(string status, double credit, double current, double final)
         {
             BillGeneration row = Row("C3CRD" + status, 3);
             row.sCurMnthMeterStatus = status;
@@ -65,6 +66,7 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE.Tests
             row.OriginalDLAdjustment = 120;
             row.CCBCreditAdj = 30;
             row.LastRoundOffAmnt = 0.40;
+            row.iSolarRebate = 3;
             row.CT_PT_ID = 1;
             row.TMC_Type = 1;
             row.DTC_Capacity = 25;
@@ -77,8 +79,10 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE.Tests
             Assert.Equal(0.40, bill.ConsCredit);
             Assert.Equal(100, bill.CT_PT_Amount);
             Assert.Equal(250, bill.TMCCharges);
-            Assert.Equal(Math.Round(bill.ConsumptionCharges + bill.PFPenality + bill.EED + bill.EEC + 250 - credit - 0.40, 2), bill.CurrentBillAmnt);
-            Assert.Equal(Math.Round(bill.CurrentBillAmnt + 200, 2), bill.NetAmount);
+            Assert.Equal(current, bill.CurrentBillAmnt);
+            Assert.Equal(current + 200, bill.NetAmount);
+            Assert.Equal(final, bill.FinalNetAmount);
+            Assert.Equal(0.40, bill.RoundoffAmnt, 2);
         }
 
         // Without charges worked out (installation status not 3): the month's other charges less
