@@ -57,9 +57,9 @@ CREATE TABLE "BULKBILLGENERATION_FILEUPLOAD" (
 );
 
 -- One row per validated spreadsheet row: the members of ValidateBulkFile that BillCalculation
--- reads, each column named as the member in upper case (the JSON key upper-cased), except the
--- five named as BillCalculation reads them (STARIF, TARIFF_DIFF_AMNT, EMI_AMOUNT, NO_OF_EMI;
--- IS_PERMANENT and BM_TEMPORARYCONN have no member and stay NULL).
+-- reads, each column named as the member in upper case (the JSON key upper-cased), except four
+-- named as BillCalculation reads them (STARIF, TARIFF_DIFF_AMNT, EMI_AMOUNT, NO_OF_EMI);
+-- IS_PERMANENT and BM_TEMPORARYCONN have no member and stay NULL.
 CREATE TABLE "BULKFILE_BILLING_DETAILS" (
     "REF_ID" integer NOT NULL, "CRBY" integer, "BILLINGSTATUS" integer, "BILLINGDATE" timestamp,
     "SACCOUNTID" text NOT NULL, "SHIDDENACCOUNTID" text, "SMRCODE" text, "ISGOVTPVTINST" text,
@@ -209,8 +209,9 @@ CREATE TABLE "TBLWEBBILLINGDETAILS" (
 -- Support tables: consumers' billing data, meter statuses, bill labels, history, error log
 -- ============================================================================================
 -- The consumers' billing data, one row per account, columns named as
--- billgeneration_fetchaccountdetails returns them. Dates are ISO text (YYYY-MM-DD); the reading
--- date, the 15-day flag and (when empty) the actual reading date are worked out on each fetch.
+-- billgeneration_fetchaccountdetails returns them. Dates are ISO text (YYYY-MM-DD). Each fetch
+-- works out bi_reading_date (the date asked for), c_15days_flag (previous reading under 15 days
+-- before it) and obp_actual_rd_date (the previous reading date when empty).
 CREATE TABLE "CONSUMER_BILLING_DATA" (
     bi_accountid text PRIMARY KEY,
     bi_loccode integer NOT NULL, bi_tariffcode integer NOT NULL, bi_tariff text NOT NULL,
