@@ -38,10 +38,10 @@ $$ LANGUAGE sql STABLE;
 -- One row per uploaded spreadsheet; a file is pending until the console sets its END_TIME.
 CREATE TABLE "BULKBILLGENERATION_FILEUPLOAD" (
     "ID" serial PRIMARY KEY,
-    "FILE_PATH" text NOT NULL,
-    "FILE_NAME" text NOT NULL,
-    "LOCCODE" integer NOT NULL,
-    "CREATED_BY" integer NOT NULL,
+    "FILE_PATH" text,
+    "FILE_NAME" text,
+    "LOCCODE" integer,
+    "CREATED_BY" integer,
     "CREATED_DATE" timestamp NOT NULL DEFAULT now(),
     "IS_RUNNING" integer NOT NULL DEFAULT 0,
     "START_TIME" timestamp,
