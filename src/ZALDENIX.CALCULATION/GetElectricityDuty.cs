@@ -24,11 +24,9 @@ namespace ZALDENIX.CALCULATION
             objGetElectricityDuty.lstEDSlabDetails = new List<clsGetElectricityDuty>();
             objGetElectricityDuty.lstEDSlabDetailsTemp = new List<clsGetElectricityDuty>();
             double duty = 0;
-            foreach (DataRow dr in TariffRates.Fetch(c.TariffCode, "ED", Convert.ToDateTime(c.sReadingDate)).Rows)
+            foreach (double[] part in GetEC.Split(TariffRates.Fetch(c.TariffCode, "ED", Convert.ToDateTime(c.sReadingDate)), c.FinalUnits, c.BM))
             {
-                double from = Convert.ToDouble(dr["slab_from"]) * c.BM;
-                double to = dr["slab_to"] is DBNull ? c.FinalUnits : Math.Min(c.FinalUnits, Convert.ToDouble(dr["slab_to"]) * c.BM);
-                clsGetElectricityDuty slab = new clsGetElectricityDuty { EDUnitsSlab = Math.Max(to - from, 0), EDRateSlab = Convert.ToDouble(dr["rate"]) };
+                clsGetElectricityDuty slab = new clsGetElectricityDuty { EDUnitsSlab = part[0], EDRateSlab = part[1] };
                 slab.EDSlabAmount = slab.EDUnitsSlab * slab.EDRateSlab;
                 duty = duty + slab.EDSlabAmount;
                 objGetElectricityDuty.lstEDSlabDetails.Add(slab);
