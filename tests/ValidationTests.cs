@@ -74,7 +74,8 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE.Tests
             TestData.AddConsumer("DB2006", 7701, 21, 1200, 1300, "2026-02-03");
             TestData.AddConsumer("DB2007", 7701, 51, 1200, 1300, "2026-02-03", new { dtc_fail_flag = 1 });
             TestData.AddConsumer("DB2008", 7701, 21, 1200, 1300, "2026-02-03");
-            object[][] rows = new[] { "DB9999", "DB2001", "DB2002", "DB2003", "DB2004", "DB2005", "DB2006", "DB2007", "DB2008" }
+            TestData.AddConsumer("DB2009", 7701, 21, 1200, 1300, "2026-02-03", new { bi_todflg = 1 });
+            object[][] rows = new[] { "DB9999", "DB2001", "DB2002", "DB2003", "DB2004", "DB2005", "DB2006", "DB2007", "DB2008", "DB2009" }
                 .Select(id => new object[] { id, id == "DB2001" ? 1100 : 1350, 4, 1460, 0.9, 5, "05-Mar-2026", id == "DB2006" ? "OK (Disconnected)" : id == "DB2008" ? "OK (DTC Failure)" : "OK", null }).ToArray();
             int fileId = TestData.Queue(TestData.Upload("db_refused.xlsx", rows), 77, 3003);
 
@@ -91,12 +92,13 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE.Tests
                 TestData.ReportLine("7", "METER_STATUS", "8", "Consumer ID DB2005 belongs to DC_NP bill METER_STATUS should be for this OK (DISCONNECTED)"),
                 TestData.ReportLine("8", "METER_STATUS", "8", "Consumer ID DB2006 does not belongs to DC_NP bill METER_STATUS should not be OK (DISCONNECTED)"),
                 TestData.ReportLine("9", "METER_STATUS", "8", "Consumer ID DB2007 belongs to DTC failure METER_STATUS should be OK (DTC Failure)"),
-                TestData.ReportLine("10", "METER_STATUS", "8", "Consumer ID DB2008 does not belong to DTC failure METER_STATUS should not be OK (DTC Failure)")
+                TestData.ReportLine("10", "METER_STATUS", "8", "Consumer ID DB2008 does not belong to DTC failure METER_STATUS should not be OK (DTC Failure)"),
+                TestData.ReportLine("11", "CONSUMER_ID", "1", "Consumer ID DB2009 : belongs to TOD, cannot get billed in the Bulk Billing")
             };
             Assert.All(expected, line => Assert.Contains(line, report));
             Assert.Equal(expected.Length, report.Split('\n').Count(line => line.Contains("||")) - 1);
             DataRow file = TestData.QueueRow(fileId);
-            Assert.Equal("0 9 0", string.Join(" ", file["STATUS"], file["FAILURE_VALIDATION"], file["SUCCESS_VALIDATION"]));
+            Assert.Equal("0 10 0", string.Join(" ", file["STATUS"], file["FAILURE_VALIDATION"], file["SUCCESS_VALIDATION"]));
         }
 
         [Fact]
