@@ -23,14 +23,14 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                 string FolderPath;
                 // Logs go into one folder per month under ErrorLogPath, e.g. "07-2024", and then
                 // one file per day inside it.
-                FolderPath = FilePath + "\\" + DateTime.Now.ToString("MM-yyyy");
+                FolderPath = Path.Combine(FilePath, DateTime.Now.ToString("MM-yyyy"));
                 if (!Directory.Exists(FolderPath))
                 {
                     Directory.CreateDirectory(FolderPath);
                 }
 
                 string strPath;
-                strPath = FolderPath + "\\" + "WEBAPP" + "-" + DateTime.Now.ToString("dd-MM-yyyy") + "_ErrLog.txt";
+                strPath = Path.Combine(FolderPath, "WEBAPP" + "-" + DateTime.Now.ToString("dd-MM-yyyy") + "_ErrLog.txt");
 
                 if (!File.Exists(strPath))
                 {

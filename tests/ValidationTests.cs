@@ -45,7 +45,7 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE.Tests
 
             // Both halves of the error log hold the download's entry.
             Assert.Single(TestData.Query("SELECT 1 FROM \"ERRORLOG\" WHERE \"FUNNAME\" = 'ProcessFile' AND \"ERRLOG\" = $1", remotePath).Rows);
-            string logFile = ConfigurationManager.AppSettings["ErrorLogPath"] + "\\" + DateTime.Now.ToString("MM-yyyy") + "\\WEBAPP-" + DateTime.Now.ToString("dd-MM-yyyy") + "_ErrLog.txt";
+            string logFile = Path.Combine(ConfigurationManager.AppSettings["ErrorLogPath"], DateTime.Now.ToString("MM-yyyy"), "WEBAPP-" + DateTime.Now.ToString("dd-MM-yyyy") + "_ErrLog.txt");
             Assert.Contains("Error Message - " + remotePath, File.ReadAllText(logFile));
         }
 
