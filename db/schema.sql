@@ -236,7 +236,7 @@ CREATE TABLE "CONSUMER_BILLING_DATA" (
     bi_rebate_id integer NOT NULL DEFAULT 0, bi_ipset_rebate integer NOT NULL DEFAULT 0,
     bi_charitable_rebate integer NOT NULL DEFAULT 0, bi_handicap_rebate integer NOT NULL DEFAULT 0,
     bi_freelight_rebate integer NOT NULL DEFAULT 0, bi_msme_rebate integer NOT NULL DEFAULT 0,
-    voltage_class integer NOT NULL DEFAULT 0, bi_asdamount integer NOT NULL DEFAULT 0,
+    voltage_class integer NOT NULL DEFAULT 0, bi_asdamount numeric NOT NULL DEFAULT 0,
     is_srftp integer NOT NULL DEFAULT 0, recflag integer NOT NULL DEFAULT 0,
     ct_pt_type integer NOT NULL DEFAULT 0, tmc_type integer NOT NULL DEFAULT 0,
     tmc_supply_voltage_id integer NOT NULL DEFAULT 0, noofdays integer NOT NULL DEFAULT 0,

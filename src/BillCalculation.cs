@@ -269,8 +269,8 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
         /// <summary>
         /// First removes every bill whose account is already billed for its reading date, and
         /// records a CONSUMER_ID error and a FAILUREBILLING count for each. Then it saves the rest
-        /// and builds the PDFs. The returned object carries only the duplicate errors. The status
-        /// set on objCalcDetails is not returned.
+        /// and builds the PDFs. The returned object carries the duplicate errors and, when a save
+        /// fails, that error. The status set on objCalcDetails is not returned.
         /// </summary>
         public ValidateBulkFile SaveBulkBill(List<BillGeneration> listBillGenerate, int userId, int fileId, int locCode)
         {
@@ -342,6 +342,8 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
             catch (Exception ex)
             {
                 clsErrorLog.LogError(MethodBase.GetCurrentMethod().DeclaringType.Name, MethodBase.GetCurrentMethod().Name, ex.Message, "BULKBILLING_VALIDATION_CONSOLE", ex.StackTrace);
+                // A failed save is returned as an error of the file, so it is reported.
+                obj.listErrorValidation.Add(new ErrorValidation() { columnName = "GENERAL", columnNumber = "", rowNumber = "", message = ex.Message, Type = "GENERAL" });
             }
             return obj;
         }

@@ -14,8 +14,8 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
         /// Works out one customer's bill on the object passed in, writing every result back onto
         /// that same object and returning it. Steps run in a fixed order because many of them
         /// overwrite iUnits, BM, Daydiff, FR and IR, which later steps read again. Any exception is
-        /// caught at the bottom and logged, and the object is still returned, holding whatever
-        /// values were set before the failure.
+        /// caught at the bottom and logged, and the object is still returned with StatusId -1,
+        /// holding whatever values were set before the failure.
         /// </summary>
         public BillGeneration CalculateBill(BillGeneration objCalc)
         {
@@ -190,6 +190,8 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
             else
             {
                 ContractMinimumDemand = objCalc.dContractDemandKVA;
+                // The demand cut is taken off the contract before the billed demand is derived.
+                if (objCalc.dDemandCut > 0) DemandCut = ContractMinimumDemand * (objCalc.dDemandCut / 100);
                 if (objCalc.HT_Seasonal_Flag == 1)
                 {
                     // Seasonal HT bills half of the contract. For example, 101 × 0.5 = 50.5, which
@@ -208,9 +210,10 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
 
             }
 
-            // DemandCut is only set here, after ContractDemand has been derived above. The earlier
-            // subtractions used DemandCut while it was still 0, and only the HT comparisons below
-            // see the cut. For example, a minimum demand of 200 with a 10% cut gives DemandCut 20.
+            // The cut is a percentage of the minimum demand. The last branch above takes it off
+            // before deriving ContractDemand; here it is set for every tariff for the HT
+            // comparisons below. For example, a minimum demand of 200 with a 10% cut gives
+            // DemandCut 20.
             if (objCalc.dDemandCut > 0)
             {
                 DemandCut = ContractMinimumDemand * (objCalc.dDemandCut / 100);
@@ -1940,8 +1943,8 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                     #region REBATE
                     clsGetRebate objclsGetRebate1 = new clsGetRebate();
                     objclsGetRebate1.BM = objCalc.GJ_BM;
-                    objclsGetRebate1.EC = objCalc.EC;
-                    objclsGetRebate1.FC = objCalc.FC;
+                    objclsGetRebate1.EC = objCalc.GJ_EC;
+                    objclsGetRebate1.FC = objCalc.GJ_FC;
                     objclsGetRebate1.Rebate = objCalc.Rebate;
                     objclsGetRebate1.Units = objCalc.iUnits;
                     objclsGetRebate1.prevreadingdate = objCalc.prevreadingdate;
@@ -2288,9 +2291,11 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
             }
             catch (Exception ex)
             {
-                // Only logs the error. StatusId is not set here, so the caller gets a partially
-                // filled object.
+                // The error is logged and the bill is marked failed (StatusId -1), as a refused
+                // bill is, with the error as its message.
                 clsErrorLog.LogError(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name, System.Reflection.MethodBase.GetCurrentMethod().Name, ex.Message, "web", ex.StackTrace);
+                objCalc.StatusId = -1;
+                objCalc.message = ex.Message;
             }
             return objCalc;
         }

@@ -14,7 +14,8 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
     {
         /// <summary>
         /// Saves one bill under a freshly allocated number. Each query string must contain the
-        /// literal token "BillNo", which is replaced by the new number before it runs. The caller
+        /// literal token "BillNo", which is replaced by the new number before it runs, and each runs
+        /// with the named parameters given (the values its text names as @name). The caller
         /// supplies the connection and the transaction; this method only rolls back, on failure,
         /// and never commits.
         /// </summary>
@@ -26,7 +27,8 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
             , string tdsTransQuery_Debit
             , string tdsstrQuery
             , string tdsUpdatedeclarationQuery
-            , PGSqlConnection objCon)
+            , PGSqlConnection objCon
+            , params NpgsqlParameter[] parameters)
         {
             string[] arrValues = new string[2];
             string strQry1;
@@ -53,62 +55,62 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                 strQry = strQry.Replace("BillNo", strBillNo);
                 // The main bill row is written first and the detail tables after it. Keep this
                 // order if the detail rows refer to the main row.
-                objCon.ExecuteQry(strQry);
+                objCon.ExecuteQry(strQry, parameters);
 
                 strQrySlabWise = strQrySlabWise.Replace("BillNo", strBillNo);
-                objCon.ExecuteQry(strQrySlabWise);
+                objCon.ExecuteQry(strQrySlabWise, parameters);
 
                 strQrySlabWiseDetailsTariff = strQrySlabWiseDetailsTariff.Replace("BillNo", strBillNo);
-                objCon.ExecuteQry(strQrySlabWiseDetailsTariff);
+                objCon.ExecuteQry(strQrySlabWiseDetailsTariff, parameters);
 
                 strQryBillingDet = strQryBillingDet.Replace("BillNo", strBillNo);
-                objCon.ExecuteQry(strQryBillingDet);
+                objCon.ExecuteQry(strQryBillingDet, parameters);
 
                 strQryFACDetails = strQryFACDetails.Replace("BillNo", strBillNo);
-                objCon.ExecuteQry(strQryFACDetails);
+                objCon.ExecuteQry(strQryFACDetails, parameters);
 
                 strQryTODDetails = strQryTODDetails.Replace("BillNo", strBillNo);
-                objCon.ExecuteQry(strQryTODDetails);
+                objCon.ExecuteQry(strQryTODDetails, parameters);
 
                 strQrySecondaryDetails = strQrySecondaryDetails.Replace("BillNo", strBillNo);
-                objCon.ExecuteQry(strQrySecondaryDetails);
+                objCon.ExecuteQry(strQrySecondaryDetails, parameters);
 
                 strQryTODIRFRDetails = strQryTODIRFRDetails.Replace("BillNo", strBillNo);
-                objCon.ExecuteQry(strQryTODIRFRDetails);
+                objCon.ExecuteQry(strQryTODIRFRDetails, parameters);
 
                 strQrySRTPVDetails = strQrySRTPVDetails.Replace("BillNo", strBillNo);
-                objCon.ExecuteQry(strQrySRTPVDetails);
+                objCon.ExecuteQry(strQrySRTPVDetails, parameters);
                 // The four TDS queries are optional. A null or empty string skips that step, while
                 // the other queries are always run and must not be null.
                 if ((tdsUpdateQuery ?? "").Length > 0)
                 {
                     tdsUpdateQuery = tdsUpdateQuery.Replace("BillNo", strBillNo);
-                    objCon.ExecuteQry(tdsUpdateQuery);
+                    objCon.ExecuteQry(tdsUpdateQuery, parameters);
                 }
 
                 if ((tdsTransQuery_Debit ?? "").Length > 0)
                 {
                     tdsTransQuery_Debit = tdsTransQuery_Debit.Replace("BillNo", strBillNo);
-                    objCon.ExecuteQry(tdsTransQuery_Debit);
+                    objCon.ExecuteQry(tdsTransQuery_Debit, parameters);
                 }
 
 
                 if ((tdsstrQuery ?? "").Length > 0)
                 {
                     tdsstrQuery = tdsstrQuery.Replace("BillNo", strBillNo);
-                    objCon.ExecuteQry(tdsstrQuery);
+                    objCon.ExecuteQry(tdsstrQuery, parameters);
                 }
 
                 if ((tdsUpdatedeclarationQuery ?? "").Length > 0)
                 {
                     tdsUpdatedeclarationQuery = tdsUpdatedeclarationQuery.Replace("BillNo", strBillNo);
-                    objCon.ExecuteQry(tdsUpdatedeclarationQuery);
+                    objCon.ExecuteQry(tdsUpdatedeclarationQuery, parameters);
                 }
 
 
                 // This runs last, after the optional TDS steps.
                 strQryHTOTHERDetails = strQryHTOTHERDetails.Replace("BillNo", strBillNo);
-                objCon.ExecuteQry(strQryHTOTHERDetails);
+                objCon.ExecuteQry(strQryHTOTHERDetails, parameters);
 
 
 

@@ -19,8 +19,8 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
     {
         /// <summary>
         /// Each file is marked as running, downloaded over SFTP, validated, stored and calculated,
-        /// and then marked as finished. Exceptions are logged and never rethrown, so a failure ends
-        /// the whole run without reporting it to the caller.
+        /// and then marked as finished. Exceptions are logged and never rethrown; a file that
+        /// fails is marked as finished and the run goes on with the rest of the queue.
         /// </summary>
         public void ProcessFile()
         {
@@ -178,7 +178,7 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
 
                         #region Update Status
                         // Runs for every file, whatever the outcome, unless an exception is
-                        // thrown. After an exception the file stays marked as running.
+                        // thrown. After an exception the catch below marks the file instead.
                         strupdateQry = "UPDATE \"BULKBILLGENERATION_FILEUPLOAD\" SET \"IS_RUNNING\"=0,\"END_TIME\"=NOW() WHERE \"ID\" = '" + Convert.ToInt32(fileId) + "'";
                         objCon.ExecuteQry(strupdateQry);
 
@@ -202,6 +202,13 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
             catch (Exception ex)
             {
                 clsErrorLog.LogError(MethodBase.GetCurrentMethod().DeclaringType.Name, MethodBase.GetCurrentMethod().Name, ex.Message, "BULKBILLING_VALIDATION_CONSOLE", ex.StackTrace);
+                // The file that failed is marked as finished, so it leaves the queue, and the run
+                // goes on with the files still queued.
+                if (fileId.Length > 0)
+                {
+                    new PGSqlConnection(Convert.ToString(ConfigurationManager.AppSettings["pgSQLPassword"])).ExecuteQry("UPDATE \"BULKBILLGENERATION_FILEUPLOAD\" SET \"IS_RUNNING\"=0,\"END_TIME\"=NOW() WHERE \"ID\" = @id", new NpgsqlParameter("id", Convert.ToInt32(fileId)));
+                    ProcessFile();
+                }
             }
         }
 
@@ -275,8 +282,7 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
 
         /// <summary>
         /// Writes the errors as a pipe-separated text file, uploads it and returns the remote path
-        /// including the file name. If the upload fails, the result is just the file name. If
-        /// writing fails, the result is empty.
+        /// including the file name. If writing or the upload fails, the result is empty.
         /// </summary>
         public string WriteErrorToFile(List<ErrorValidation> errorValidation, int userId)
         {
@@ -291,9 +297,9 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
 
                 //Dump on local SFTP location
                 String sftpDir = ConfigurationManager.AppSettings["LOCALPATH"] + "/BULKBILL_FILE/ValidationFile/";
-                // The timestamp is precise to the minute. Two reports for the same user within one
-                // minute get the same name, and the second overwrites the first.
-                string fileName = DateTime.Now.ToString("ddMMMyyyyHHmm") + "_" + Convert.ToString(userId) + "_BulkBillErrorValidate.txt";
+                // The timestamp is precise to the millisecond, so two reports for the same user
+                // within one minute get names of their own.
+                string fileName = DateTime.Now.ToString("ddMMMyyyyHHmmssfff") + "_" + Convert.ToString(userId) + "_BulkBillErrorValidate.txt";
                 filepath = Path.Combine(sftpDir, fileName);
                 Directory.CreateDirectory(sftpDir);
                 using (StreamWriter file = new StreamWriter(filepath, false))
@@ -313,7 +319,8 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
 
                 //Local file creation ends
                 sftpPath = UploadToSFTP(filepath);
-                sftpPath += fileName;
+                if (sftpPath.Length > 0)
+                    sftpPath += fileName;
             }
             catch (Exception ex)
             {
@@ -355,6 +362,7 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
             catch (Exception ex)
             {
                 clsErrorLog.LogError(MethodBase.GetCurrentMethod().DeclaringType.Name, MethodBase.GetCurrentMethod().Name, ex.Message, "BULKBILLING_VALIDATION_CONSOLE", ex.StackTrace);
+                filePath = string.Empty;
             }
 
             return filePath;

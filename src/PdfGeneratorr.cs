@@ -74,8 +74,7 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                         item.AmountInWords = amountWords;
                     }
 
-                    // A bill whose template fails to render yields an empty string, so that bill
-                    // is silently missing from the PDF.
+                    // A bill whose template fails to render throws, and no PDF is made.
                     string htmlContent = RenderPartialViewToString("_BulkBilling.cshtml", item);
 
                     // The break is placed before every bill except the first, so each bill starts
@@ -108,8 +107,8 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                 // earlier.
                 var fileName = DateTime.Now.ToString("dd-MMM-yyyy-HH-mm-ss-") + locCode + ".html";
                 File.WriteAllText(directoryPath + "\\" + fileName, pdfContent);
-                // An empty string comes back when the upload fails, and that empty path is still
-                // written to the database below.
+                // An empty string comes back when the upload fails; the path is then not written
+                // to the database below.
                 string sftpPath = UploadFileToSftp(directoryPath + "\\" + fileName, fileName);
 
                 
@@ -134,7 +133,8 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                 string Qry = "UPDATE \"BULKBILLGENERATION_FILEUPLOAD\" SET \"PDF_PATH\"='" + (sftpPath ?? "").Replace("'", "''") + "'  WHERE \"ID\"=" + fileId + " AND \"LOCCODE\"='" + locCode + "' ";
 
                 clsErrorLog.LogError(MethodBase.GetCurrentMethod().DeclaringType.Name, MethodBase.GetCurrentMethod().Name, "Converting file to pdf sftpPath " + sftpPath, "BULK_BILLING", "Qry " + Qry);
-                objpg.ExecuteQry(Qry);
+                if (sftpPath.Length > 0)
+                    objpg.ExecuteQry(Qry);
                     return null;
             }
             catch (Exception ex)
@@ -315,9 +315,8 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
             {
                 clsErrorLog.LogError(MethodBase.GetCurrentMethod().DeclaringType.Name, MethodBase.GetCurrentMethod().Name, ex.Message, "BULK_BILLING", ex.StackTrace);
 
-                // Errors give an empty string, so the caller still appends a page break but no
-                // bill content.
-                return "";
+                // The error goes on to the caller, so no PDF is made with a bill missing.
+                throw;
             }
         }
         /// <summary>

@@ -43,9 +43,9 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                 using (SftpClient client = new SftpClient(host, port, username, password))
                 {
                     client.Connect();
-                    // File.OpenWrite does not truncate, so an existing longer local file keeps its
-                    // old bytes past the new length.
-                    using (var file = File.OpenWrite(localFile))
+                    // File.Create truncates an existing local file, so no old bytes are left past
+                    // the new length.
+                    using (var file = File.Create(localFile))
                     {
                         client.DownloadFile(remoteFile, file,null);
                     }
@@ -92,8 +92,8 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                             client.CreateDirectory(checkingDIR);
                         }
                     }
-                    // Changes to the path as given, not to the normalised one built above.
-                    client.ChangeDirectory(workingdirectory);
+                    // Changes to the normalised path built above, where the folders were created.
+                    client.ChangeDirectory(checkingDIR);
                     using (var fileStream = new FileStream(UploadFile, FileMode.Open))
                     {
                         client.UploadFile(fileStream, Path.GetFileName(UploadFile));
@@ -202,8 +202,8 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
         }
 
         /// <summary>
-        /// Returns false every time, even after the directory is created, because result is never
-        /// set to true.
+        /// Returns true when the directory exists afterwards, whether created here or already
+        /// there, and false on any failure.
         /// </summary>
         public Boolean createDirectory(string newDirectory)
         {
@@ -217,6 +217,7 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                     {
                         client.CreateDirectory(newDirectory);
                     }
+                    result = true;
                 }
             }
             catch (Exception)

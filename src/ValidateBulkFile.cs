@@ -643,6 +643,8 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
             bulkBill.listBulkBill = new List<ValidateBulkFile>();
             List<SelectListItem> listddlMeterStatus = GetComboDetails(FetchMeterStatusDet());
             DataTable dtBulkBillNew = new DataTable();
+            // The spreadsheet rows that pass pass 1; pass 2 bills only these.
+            List<DataRow> validRows = new List<DataRow>();
             // The ACE provider may type a date column as DateTime or leave it as text, depending
             // on the cell contents. The column type is checked once here, and each row is then
             // normalised to a string.
@@ -667,7 +669,7 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                     dta = Convert.ToDateTime(dataRow["READING_DATE(DD-MON-YYYY)"]).ToString("dd-MMM-yyyy");
                 }
                 // DueDate is an instance field, so a row with a blank due date keeps the previous
-                // row's value. GetDueDate later relies on that field.
+                // row's value. GetDueDate sets it again for each row of pass 2.
                 if (dataTypeDue != typeof(DateTime))
                 {
                     DueDate = Convert.ToString(dataRow["DUE_DATE(DD-MON-YYYY)"]);
@@ -729,6 +731,7 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                             }
                             if (listErrorValidation.Count == 0)
                             {
+                                validRows.Add(dataRow);
                                 // The first valid consumer's table is copied to set the column
                                 // layout. Later consumers are copied column by column into that
                                 // layout, so any column only they have is dropped.
@@ -784,12 +787,12 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                     string statusMsg = string.Empty;
                     DataTable dtBillData = new DataTable();
 
-                    // Rows are matched on bi_accountid against CONSUMER_ID. A consumer who appears
-                    // twice in the sheet matches both times, and each time only Rows[0] of the
-                    // copy is used.
-                    if (dtBulkBillNew.AsEnumerable().Any(r => r.Field<string>("bi_accountid") == Convert.ToString(row["CONSUMER_ID"])))
+                    // Rows that passed pass 1 are matched on bi_accountid against CONSUMER_ID, one
+                    // billing row each. A consumer listed again is billed once, for its first
+                    // row that passed.
+                    if (validRows.Contains(row) && !bulkBill.listBulkBill.Any(b => b.sAccountid == Convert.ToString(row["CONSUMER_ID"])) && dtBulkBillNew.AsEnumerable().Any(r => r.Field<string>("bi_accountid") == Convert.ToString(row["CONSUMER_ID"])))
                     {
-                        dtBillData = dtBulkBillNew.AsEnumerable().Where(row1 => row1.Field<string>("bi_accountid") == Convert.ToString(row["CONSUMER_ID"])).CopyToDataTable();
+                        dtBillData = dtBulkBillNew.AsEnumerable().Where(row1 => row1.Field<string>("bi_accountid") == Convert.ToString(row["CONSUMER_ID"])).Take(1).CopyToDataTable();
                     }
                     else
                     {
@@ -968,7 +971,7 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                         dDemandCut = Convert.ToDouble(dr["demand_cut"]),
                         iVoltageClass = Convert.ToInt32(dr["voltage_class"]),
                         TODFlag = Convert.ToInt32(dr["bi_todflg"]),
-                        ASD = Convert.ToInt32(dr["bi_asdamount"]),
+                        ASD = Convert.ToDouble(dr["bi_asdamount"]),
                         dArrearsTax = Convert.ToDouble(dr["bi_arrears_tax"]),
                         dArrearsTaxInterest = Convert.ToDouble(dr["bi_arrears_tax_interest"]),
                         dVigilanceCharges = Convert.ToDouble(dr["bi_vigilance_chg"]),
@@ -1731,14 +1734,18 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
         }
 
         /// <summary>
-        /// Sets the instance DueDate field as a side effect. When the sheet's due date is not
-        /// blank, it returns whatever the field already holds.
+        /// Sets the instance DueDate field as a side effect: the sheet row's own due date, or the
+        /// billing data's when the sheet leaves it blank.
         /// </summary>
         private string GetDueDate(DataRow dr, DataRow row)
         {
             if(row["DUE_DATE(DD-MON-YYYY)"].ToString()=="")
             {
                 DueDate = dr["due_date"] is DBNull? "" : Convert.ToString(dr["due_date"]);
+            }
+            else
+            {
+                DueDate = row["DUE_DATE(DD-MON-YYYY)"] is DateTime due ? due.ToString("yyyy-MM-dd") : Convert.ToString(row["DUE_DATE(DD-MON-YYYY)"]);
             }
             return DueDate;
         }

@@ -38,9 +38,8 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                     // below can open the same file for appending.
                     File.Create(strPath).Close();
                 }
-                // DateTime.Compare only gives the sign of the local-to-UTC difference, so the
-                // "GMT" label holds -1, 0 or +1 and never the hours of the offset.
-                int zone = DateTime.Compare(DateTime.Now, DateTime.UtcNow);
+                // The "GMT" label holds the hours of the local time zone's offset from UTC.
+                double zone = TimeZoneInfo.Local.GetUtcOffset(DateTime.Now).TotalHours;
                 string GMT = null;
 
                 if (zone > 0)
@@ -63,7 +62,7 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                     int Locationcode = 0;
 
                     //Pass the file path and file name to the StreamWriter constructor.............
-                    StreamWriter sw = new StreamWriter(strPath, true);
+                    using StreamWriter sw = new StreamWriter(strPath, true);
 
                     //Write a line of text......
                     sw.WriteLine(Environment.NewLine);
@@ -110,7 +109,7 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                 catch (Exception ex)
                 {
                     // A database failure is rethrown to the caller, unlike a file failure.
-                    throw ex;
+                    throw;
                 }
             }
         }

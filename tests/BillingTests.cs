@@ -72,6 +72,65 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE.Tests
         }
 
         [Fact]
+        public void EachConsumerIsBilledOnceWithItsOwnRowsValues()
+        {
+            TestData.ResetDatabase();
+            TestData.AddConsumer("Q'1001", 7901, 21, 1200, 1300, "2026-02-03", new { bi_rrno = "RR'1", bi_mrcode = "M'1" });
+            TestData.AddConsumer("Q1002", 7901, 21, 1200, 1300, "2026-02-03");
+            TestData.AddConsumer("Q1003", 7901, 21, 1200, 1300, "2026-02-03");
+            int fileId = TestData.Queue(TestData.Upload("e2e_rows.xlsx",
+                new object[] { "Q'1001", 1450, 2, 1560, 0.95, 2, "05-Mar-2026", "OK", "20-Mar-2026" },
+                new object[] { "Q1002", 1100, 2, 1560, 0.95, 2, "05-Mar-2026", "OK", "21-Mar-2026" },
+                new object[] { "Q1002", 1300, 2, 1560, 0.95, 2, "05-Mar-2026", "OK", "22-Mar-2026" },
+                new object[] { "Q1003", 1250, 2, 1560, 0.95, 2, "05-Mar-2026", "OK", "23-Mar-2026" },
+                new object[] { "Q1003", 1260, 2, 1560, 0.95, 2, "05-Mar-2026", "OK", "24-Mar-2026" }), 79, 3103);
+
+            new BulkBillProcess().ProcessFile();
+
+            // A quote is stored as it is; the refused row of Q1002 and the repeat of Q1003 are not billed;
+            // each bill keeps the due date of its own row.
+            Assert.Equal("Q'1001 RR'1 M'1 250 2026-03-20|Q1002   100 2026-03-22|Q1003   50 2026-03-23",
+                Rows("SELECT \"BO_ACCOUNTID\", \"BO_RRNO\", \"BO_MRCODE\", \"BO_TOT_UNITS\", \"BO_DUEDATE\"::text FROM \"TBLLEDGER\" ORDER BY 1"));
+            Assert.Equal("Q'1001 2 7|Q1002 2 4|Q1003 2 4", Rows("SELECT d.\"SACCOUNTID\", d.\"BILLINGSTATUS\", COUNT(s.*) FROM \"BULKFILE_BILLING_DETAILS\" d LEFT JOIN \"TBLBILLINGSLABDETAILS\" s ON s.\"ACCOUNTID\" = d.\"SACCOUNTID\" GROUP BY 1, 2 ORDER BY 1"));
+            DataRow file = TestData.QueueRow(fileId);
+            Assert.Equal("3 1 3", file["SUCCESS_VALIDATION"] + " " + file["FAILURE_VALIDATION"] + " " + file["SUCCESS_BILLING"]);
+            Assert.Contains(TestData.ReportLine("3", "KWH", "2", "Consumer ID Q1002 : KWH cannot be smaller than the existing KWH 1200"), TestData.ErrorReport(fileId));
+        }
+
+        [Fact]
+        public void BillThatCannotBeSavedIsReported()
+        {
+            TestData.ResetDatabase();
+            TestData.AddConsumer("E2E3001", 7901, 21, 1200, 1300, "2026-02-03");
+            int fileId = TestData.Queue(TestData.Upload("e2e_unsaved.xlsx", new object[] { "E2E3001", 1450, 2, 1560, 0.95, 2, "05-Mar-2026", "OK", "soon" }), 79, 3104);
+
+            new BulkBillProcess().ProcessFile();
+
+            Assert.Contains(TestData.ReportLine("", "GENERAL", "", "The string 'soon' was not recognized as a valid DateTime."), TestData.ErrorReport(fileId));
+            Assert.Equal("0", Rows("SELECT COUNT(*) FROM \"TBLLEDGER\""));
+        }
+
+        [Fact]
+        public void MissingBillViewMakesNoPdf()
+        {
+            TestData.ResetDatabase();
+            TestData.AddConsumer("E2E4001", 7901, 21, 1200, 1300, "2026-02-03");
+            int fileId = TestData.Queue(TestData.Upload("e2e_noview.xlsx", new object[] { "E2E4001", 1450, 2, 1560, 0.95, 2, "05-Mar-2026", "OK", null }), 79, 3105);
+            string view = ConfigurationManager.AppSettings["VIEWPATH"] + "_BulkBilling.cshtml";
+            File.Move(view, view + ".away");
+            try
+            {
+                new BulkBillProcess().ProcessFile();
+            }
+            finally
+            {
+                File.Move(view + ".away", view);
+            }
+
+            Assert.Equal("1 ", TestData.QueueRow(fileId)["SUCCESS_BILLING"] + " " + TestData.QueueRow(fileId)["PDF_PATH"]);
+        }
+
+        [Fact]
         public void EmptyQueueEndsTheRunWritingNothing()
         {
             TestData.ResetDatabase();

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 using ZALDENIX.CALCULATION;
+using ZALDENIX.PGSQL.DAL;
 
 namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE.Tests
 {
@@ -67,6 +68,34 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE.Tests
             Assert.Equal(200, b.VEU);             // 1200 x 20 / 120
             Assert.Equal(10000, b.EED);           // 20 kVA x 250 x 1 month x 2
             Assert.Equal(1300, b.EEC);            // 200 x 6.50 x 1
+        }
+
+        [Fact]
+        public void HtDemandCutLowersTheBilledDemandFloor()
+        {
+            BillGeneration bill = Bill(51, "3", 40000, 41000);
+            bill.Kvahp = 6200;
+            bill.dIRReadKVAh = 5000;
+            bill.dContractDemandKVA = 100;
+            bill.dDemandCut = 10;
+            bill.dRecordedContractDemandKVA = 50;
+            bill.RecordedBMD = 50;
+
+            BillGeneration b = Calc(bill);
+
+            Assert.Equal(22500, b.FC);  // 90 kVA (100 less the 10% cut) x 250, not the uncut 100
+        }
+
+        [Fact]
+        public void CalculationThatFailsMarksTheBillFailed()
+        {
+            BillGeneration bill = Bill(21, "3", 1000, 1150);
+            bill.sReadingDate = "soon";
+
+            BillGeneration b = Calc(bill);
+
+            Assert.Equal(-1, b.StatusId);
+            Assert.Contains("soon", b.message);
         }
 
         [Theory]
@@ -149,11 +178,17 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE.Tests
             bill.dExpPreviousReading = 500;
             bill.dExpPresentReading = 560;
             bill.MeterConstantSecondary = 2;
+            bill.isSolarRoffTopAvail = 1;
 
             BillGeneration b = Calc(bill);
 
             Assert.Equal(120, b.dNetGeneration);  // (560 - 500) x 2
             Assert.Equal(675, b.dECTaxSRFTP);     // energy charge on the 150 units consumed
+
+            // Saved, the export row holds the secondary constant and the consumption at it.
+            TestData.ResetDatabase();
+            b.SaveDetails(b, 1, new PGSqlConnection(TestData.Password), 0);
+            Assert.Equal("2 120", string.Join(" ", TestData.Query("SELECT \"LS_METER_CONST\", \"LS_CONSUMPTION\" FROM \"TBLLEDGER_SRTP_READINGS\"").Rows[0].ItemArray));
         }
 
         [Fact]

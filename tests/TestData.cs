@@ -104,9 +104,14 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE.Tests
                     }
                 }
             }
-            SFTP sftp = new SFTP(ConfigurationManager.AppSettings["SFTPIP"], ConfigurationManager.AppSettings["SFTPUSER"], ConfigurationManager.AppSettings["SFTPPASSWORD"], Convert.ToInt32(ConfigurationManager.AppSettings["SFTPPORT"]));
-            Assert.True(sftp.upload(UploadFolder, local));
+            Assert.True(Sftp().upload(UploadFolder, local));
             return UploadFolder + fileName;
+        }
+
+        /// <summary>The console's SFTP class on the server the settings name.</summary>
+        public static SFTP Sftp()
+        {
+            return new SFTP(ConfigurationManager.AppSettings["SFTPIP"], ConfigurationManager.AppSettings["SFTPUSER"], ConfigurationManager.AppSettings["SFTPPASSWORD"], Convert.ToInt32(ConfigurationManager.AppSettings["SFTPPORT"]));
         }
 
         /// <summary>Queues the remote file in "BULKBILLGENERATION_FILEUPLOAD" and returns its id.</summary>

@@ -63,6 +63,42 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE.Tests
         }
 
         [Fact]
+        public void FileThatFailsIsFinishedAndTheRunGoesOn()
+        {
+            TestData.ResetDatabase();
+            TestData.AddConsumer("DB4001", 7701, 21, 1200, 1300, "2026-02-03");
+            string local = Path.Combine(Path.GetTempPath(), "db_broken.xlsx");
+            File.WriteAllText(local, "not a workbook");
+            Assert.True(TestData.Sftp().upload(TestData.UploadFolder, local));
+            int brokenId = TestData.Queue(TestData.UploadFolder + "db_broken.xlsx", 77, 3005);
+            int fileId = TestData.Queue(TestData.Upload("db_after.xlsx", new object[] { "DB4001", 1350, 4, 1460, 0.9, 5, "05-Mar-2026", "OK", null }), 77, 3005);
+
+            new BulkBillProcess().ProcessFile();
+
+            DataRow broken = TestData.QueueRow(brokenId), file = TestData.QueueRow(fileId);
+            Assert.Equal("0 True|0 1 1", broken["IS_RUNNING"] + " " + !(broken["END_TIME"] is DBNull) + "|" + file["IS_RUNNING"] + " " + file["STATUS"] + " " + file["SUCCESS_BILLING"]);
+        }
+
+        [Fact]
+        public void SftpReplacesTheLocalCopyAndUploadsIntoTheFoldersItMakes()
+        {
+            SFTP sftp = TestData.Sftp();
+            string local = Path.Combine(Path.GetTempPath(), "sftp_copy.txt");
+            File.WriteAllText(local, "new");
+
+            // A relative folder with backslashes is made from the root and uploaded into.
+            Assert.True(sftp.upload(TestData.UploadFolder.TrimStart('/').Replace('/', '\\') + "sub", local));
+            Assert.Equal("new", File.ReadAllText(TestData.UploadFolder + "sub/sftp_copy.txt"));
+
+            File.WriteAllText(local, "an older and longer copy");
+            Assert.True(sftp.download(TestData.UploadFolder + "sub/sftp_copy.txt", local));
+            Assert.Equal("new", File.ReadAllText(local));
+
+            Assert.True(sftp.createDirectory(TestData.UploadFolder + "made"));
+            Assert.True(Directory.Exists(TestData.UploadFolder + "made"));
+        }
+
+        [Fact]
         public void RefusedRowsAreReportedWithTheirMessages()
         {
             TestData.ResetDatabase();

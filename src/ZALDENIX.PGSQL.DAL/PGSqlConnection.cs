@@ -92,8 +92,12 @@ namespace ZALDENIX.PGSQL.DAL
             command.Connection = con;
         }
 
-        /// <summary>Runs SQL text of one or more statements; an empty text does nothing.</summary>
-        public void ExecuteQry(string query)
+        /// <summary>
+        /// Runs SQL text of one or more statements with the named parameters given (copies, so the
+        /// same ones serve several calls; those the text does not name are left out); an empty
+        /// text does nothing.
+        /// </summary>
+        public void ExecuteQry(string query, params NpgsqlParameter[] parameters)
         {
             if (string.IsNullOrEmpty(query))
             {
@@ -104,6 +108,10 @@ namespace ZALDENIX.PGSQL.DAL
                 con.Open();
                 using (NpgsqlCommand cmd = new NpgsqlCommand(query, con))
                 {
+                    foreach (NpgsqlParameter parameter in parameters)
+                    {
+                        cmd.Parameters.Add(parameter.Clone());
+                    }
                     cmd.ExecuteNonQuery();
                 }
             }
