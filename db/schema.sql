@@ -298,7 +298,7 @@ INSERT INTO "METER_STATUS_MASTER" VALUES
     (15, 'DC', 1), (28, 'MNR', 0), (34, 'PROV', 1), (35, 'MTR BURNT', 0),
     (36, 'OK (Disconnected)', 0), (37, 'OK (DTC Failure)', 0);
 
--- Captions printed on the bill, by the names PdfGeneratorr looks for.
+-- Captions printed on the bill, by the names PdfGenerator looks for.
 CREATE TABLE "BILL_LABELS" (
     "NAME" text PRIMARY KEY,
     "PARAM_NAME" text NOT NULL

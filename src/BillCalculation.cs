@@ -327,7 +327,7 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                     objCalcDetails = SaveUpdateBill(objCalcDetails, listBillGenerate, userId, fileId, locCode);
                     // PDFs are built only after every bill in the list has been saved and given
                     // its bill number by SaveUpdateBill.
-                    PdfGeneratorr.ConvertHtmlToPdf(objCalcDetails, locCode, fileId);
+                    PdfGenerator.ConvertHtmlToPdf(objCalcDetails, locCode, fileId);
                     arr[0] = "5";
                     arr[1] = "Calculation Bulk saved";
                 }

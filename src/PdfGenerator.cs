@@ -21,7 +21,7 @@ using RazorEngine.Templating;
 
 namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
 {
-    public static class PdfGeneratorr
+    public static class PdfGenerator
     {
 
 
@@ -56,7 +56,7 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                     item.ClientCode = Convert.ToInt32(ConfigurationManager.AppSettings["CLIENTCODE"] ?? "200");
                     // Math.Round on a decimal uses banker's rounding, so 10.5 becomes 10 and 11.5
                     // becomes 12 in the words.
-                    decimal roundedAmountsss = Math.Round(Convert.ToDecimal(item.FinalNetAmount));
+                    decimal roundedAmount = Math.Round(Convert.ToDecimal(item.FinalNetAmount));
 
                     // The sign is tested on the truncated integer, so an amount between -1 and 0,
                     // such as -0.6, takes the positive branch even though it rounds to -1 and
@@ -65,12 +65,12 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                     {
                         // The absolute value is taken here so the words read "Negative ..."
                         // instead of the "minus ..." that NumberToWords would produce.
-                        string amountWords = NumberToWords(Math.Abs(Convert.ToInt32(roundedAmountsss)));
+                        string amountWords = NumberToWords(Math.Abs(Convert.ToInt32(roundedAmount)));
                         item.AmountInWords = "Negative " + amountWords;
                     }
                     else
                     {
-                        string amountWords = NumberToWords(Convert.ToInt32(roundedAmountsss));
+                        string amountWords = NumberToWords(Convert.ToInt32(roundedAmount));
                         item.AmountInWords = amountWords;
                     }
 
