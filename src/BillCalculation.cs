@@ -298,7 +298,7 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                     // dropped.
                     if (objCalcDetails.StatusId == -1)
                     {
-                        ErrorValidation objeOrrorValidation = new ErrorValidation()
+                        ErrorValidation objErrorValidation = new ErrorValidation()
                         {
                             columnName = "CONSUMER_ID",
                             columnNumber = "1",
@@ -306,7 +306,7 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                             message = "Bill already generated for the Consumer Id " + objCalcDetails.shiddenAccountid,
                             Type = "CONSUMER_ID"
                         };
-                        obj.listErrorValidation.Add(objeOrrorValidation);
+                        obj.listErrorValidation.Add(objErrorValidation);
                         ValidateBulkFile objValidateBulkFile = new ValidateBulkFile();
                         objValidateBulkFile.UpdateStatusCount(objCalcDetails.shiddenAccountid, fileId, "FAILUREBILLING", locCode);
                         // Removes every entry for this account, ignoring case, not just the
@@ -402,19 +402,17 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                 objCalcDetails.lstSaveCalcDet = lstData;
                 for (int i = 0; i < objCalcDetails.lstSaveCalcDet.Count; i++)
                 {
-                    var List = new BillGeneration();
-                    // List refers to the list entry itself, not a copy. The empty sMRCode
+                    // objBill refers to the list entry itself, not a copy. The empty sMRCode
                     // fallbacks below therefore change the stored bill.
-                    List = lstData[i];
+                    var objBill = lstData[i];
 
-                    if (List.sMRCode == "") { List.sMRCode = lstData[i].sMRCode; }
-                    if (List.sMRCode == "") { List.sMRCode = lstData[i].sInfyMRCode; }
-                    System.Console.WriteLine("Saving bill for the account id " + List.shiddenAccountid + " present in file - " + fileId);
+                    if (objBill.sMRCode == "") { objBill.sMRCode = lstData[i].sMRCode; }
+                    if (objBill.sMRCode == "") { objBill.sMRCode = lstData[i].sInfyMRCode; }
+                    System.Console.WriteLine("Saving bill for the account id " + objBill.shiddenAccountid + " present in file - " + fileId);
                     // retData[0] holds the bill number assigned by the save.
-                    retData = objCalcDetails.SaveDetails(List, userId, objDAL, fileId);
-                    PGSqlConnection objDAL1 = new PGSqlConnection(Convert.ToString(System.Configuration.ConfigurationManager.AppSettings["pgSQLPassword"]));
+                    retData = objCalcDetails.SaveDetails(objBill, userId, objDAL, fileId);
                     ValidateBulkFile objValidateBulkFile = new ValidateBulkFile();
-                    objValidateBulkFile.UpdateStatusCount(List.shiddenAccountid, fileId,"SUCCESSBILLING", locCode);
+                    objValidateBulkFile.UpdateStatusCount(objBill.shiddenAccountid, fileId,"SUCCESSBILLING", locCode);
                     UpdateBillingFileDownloadStatus(objCalcDetails.sMRCode, objCalcDetails.sReadingDate);
                     // Billnumber on objCalcDetails ends up holding the number of the last bill
                     // saved.

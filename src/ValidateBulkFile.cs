@@ -597,9 +597,9 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                                 // only the first worksheet returned by the schema is ever read.
                                 foreach (var sheet in sheets)
                                 {
-                                    var image_query = string.Format("SELECT * FROM [{0}]", sheet);
+                                    var sheetQuery = string.Format("SELECT * FROM [{0}]", sheet);
                                     var data = new DataTable();
-                                    using (OleDbDataAdapter adapter = new OleDbDataAdapter(image_query, oleDbConnection))
+                                    using (OleDbDataAdapter adapter = new OleDbDataAdapter(sheetQuery, oleDbConnection))
                                     {
                                         adapter.Fill(data);
                                     }
@@ -655,18 +655,18 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
             foreach (DataRow dataRow in dtBulkBill.Rows)
             {
                 i++;
-                string errorMsg = string.Empty;
-                string statusMsg = string.Empty;
-                string dta = "";
+                string sStatus = string.Empty;
+                string sMessage = string.Empty;
+                string readingDate = "";
                 // The reading date is passed to the database as dd-MMM-yyyy text. Text cells are
                 // passed as typed, and real dates are formatted, for example 05-Mar-2024.
                 if (dataTypeData != typeof(DateTime))
                 {
-                    dta = Convert.ToString(dataRow["READING_DATE(DD-MON-YYYY)"]);
+                    readingDate = Convert.ToString(dataRow["READING_DATE(DD-MON-YYYY)"]);
                 }
                 else
                 {
-                    dta = Convert.ToDateTime(dataRow["READING_DATE(DD-MON-YYYY)"]).ToString("dd-MMM-yyyy");
+                    readingDate = Convert.ToDateTime(dataRow["READING_DATE(DD-MON-YYYY)"]).ToString("dd-MMM-yyyy");
                 }
                 // DueDate is an instance field, so a row with a blank due date keeps the previous
                 // row's value. GetDueDate sets it again for each row of pass 2.
@@ -678,26 +678,23 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                 {
                     DueDate = Convert.ToDateTime(dataRow["DUE_DATE(DD-MON-YYYY)"]).ToString("yyyy-MM-dd");
                 }
-                // Note the swapped out parameters. The callee's sStatus is written into errorMsg
-                // and its sMessage into statusMsg, and the checks below test errorMsg against
-                // status codes.
-                DataTable dtBillData = FetchAccountDetails(Convert.ToString(dataRow["CONSUMER_ID"]), "", 0, 0, dta, CRBY, out errorMsg, out statusMsg);
+                DataTable dtBillData = FetchAccountDetails(Convert.ToString(dataRow["CONSUMER_ID"]), "", 0, 0, readingDate, CRBY, out sStatus, out sMessage);
 
                     // A status of "-1" means the installation-status check returned a message. A
                     // status of "0" with "does not exist(s)" means the account or bill data was
                     // not found. Both are reported as a CONSUMER_ID error, and the row is counted
                     // as a failure.
-                    if (errorMsg == "-1" || (errorMsg == "0" && statusMsg.ToUpper().Contains("DOES NOT EXISTS")))
+                    if (sStatus == "-1" || (sStatus == "0" && sMessage.ToUpper().Contains("DOES NOT EXISTS")))
                     {
-                        ErrorValidation calulateErrorValidation = new ErrorValidation()
+                        ErrorValidation errorValidation = new ErrorValidation()
                         {
                             columnName = "CONSUMER_ID",
                             columnNumber = "1",
                             rowNumber = Convert.ToString(i),
-                            message = statusMsg,
+                            message = sMessage,
                             Type = "CONSUMER_ID"
                         };
-                        bulkBill.listErrorValidation.Add(calulateErrorValidation);
+                        bulkBill.listErrorValidation.Add(errorValidation);
                         UpdateStatusCount(Convert.ToString(dataRow["CONSUMER_ID"]), Convert.ToInt32(FileID), "FAILUREVALIDATION", Convert.ToInt32(officeCode));
                     }
                     else
@@ -706,7 +703,7 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                         // its own "Invalid Consumer ID" message.
                         if (dtBillData.Rows.Count == 0)
                         {
-                            ErrorValidation calulateErrorValidation = new ErrorValidation()
+                            ErrorValidation errorValidation = new ErrorValidation()
                             {
                                 columnName = "CONSUMER_ID",
                                 columnNumber = "1",
@@ -714,7 +711,7 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                                 message = "Invalid Consumer ID",
                                 Type = "CONSUMER_ID"
                             };
-                            bulkBill.listErrorValidation.Add(calulateErrorValidation);
+                            bulkBill.listErrorValidation.Add(errorValidation);
                             UpdateStatusCount(Convert.ToString(dataRow["CONSUMER_ID"]), Convert.ToInt32(FileID), "FAILUREVALIDATION", Convert.ToInt32(officeCode));
                         }
                         else
@@ -762,12 +759,12 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
             }
             // Adds the columns that pass 2 writes the uploaded readings into. They are added only
             // if missing, and billing data does not need to supply them.
-            var newcolumss = new[] { "newfrkw", "newfrkvah", "new_meter_status", "new_meter_status_name", "new_pf" };
-            foreach (var coloums in newcolumss)
+            var newColumns = new[] { "newfrkw", "newfrkvah", "new_meter_status", "new_meter_status_name", "new_pf" };
+            foreach (var column in newColumns)
             {
-                if (!dtBulkBillNew.Columns.Contains(coloums))
+                if (!dtBulkBillNew.Columns.Contains(column))
                 {
-                    dtBulkBillNew.Columns.Add(coloums);
+                    dtBulkBillNew.Columns.Add(column);
                 }
             }
             // The counter is reset so that SlNo numbers the valid records from 1 in spreadsheet
@@ -783,8 +780,6 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                 {
 
                     i++;
-                    string errorMsg = string.Empty;
-                    string statusMsg = string.Empty;
                     DataTable dtBillData = new DataTable();
 
                     // Rows that passed pass 1 are matched on bi_accountid against CONSUMER_ID, one
@@ -851,7 +846,7 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                     if (meterStatus != null)
                         presentMeterStatusID = Convert.ToInt32(meterStatus.Value);
                     int installationStatus = Convert.ToInt32(dtBillData.Rows[0]["instalation_status"]);
-                    Int16 tcsFalg = Convert.ToInt16(dtBillData.Rows[0]["tcs_flag"] is DBNull ? 0 : Convert.ToInt16(dtBillData.Rows[0]["tcs_flag"]));
+                    Int16 tcsFlag = Convert.ToInt16(dtBillData.Rows[0]["tcs_flag"] is DBNull ? 0 : Convert.ToInt16(dtBillData.Rows[0]["tcs_flag"]));
                     int twoMeterFlag = dtBillData.Rows[0]["two_mtr_flag"] is DBNull ? 0 : Convert.ToInt32(dtBillData.Rows[0]["two_mtr_flag"]);
                     string prevReadingdate = Convert.ToString(dtBillData.Rows[0]["bi_prvs_readingdate"]);
                     int meterChangeFlag = Convert.ToInt32(dtBillData.Rows[0]["bi_mtr_xchng_flag"]);
@@ -1154,7 +1149,7 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
             {
                 // One exception stops the whole loop. Rows not yet processed get neither an error
                 // nor a success count.
-                ErrorValidation calulateErrorValidation = new ErrorValidation()
+                ErrorValidation errorValidation = new ErrorValidation()
                 {
                     columnName = "Exception",
                     columnNumber = "",
@@ -1162,7 +1157,7 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                     message = "Something went wrong while fethching the details of Consumer ID",
                     Type = "Exception"
                 };
-                bulkBill.listErrorValidation.Add(calulateErrorValidation);
+                bulkBill.listErrorValidation.Add(errorValidation);
                 clsErrorLog.LogError(System.Reflection.MethodInfo.GetCurrentMethod().DeclaringType.Name,
                     System.Reflection.MethodInfo.GetCurrentMethod().Name, ex.Message, "BULKBILLING_VALIDATION_CONSOLE", ex.StackTrace);
                 return bulkBill;
@@ -1180,7 +1175,7 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
             try
             {
                 string[] strParaname = new string[2];
-                string refundno = "";
+                string billNo = "";
                 string strParameters = "";
 
                 NpgsqlCommand oCmd = null;
@@ -1294,14 +1289,14 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                 // miscellaneous-demand update also happens for consumers that are later rejected.
                 if (dt.Rows.Count > 0)
                 {
-                    refundno = Convert.ToString(dt.Rows[0]["billno"]);
+                    billNo = Convert.ToString(dt.Rows[0]["billno"]);
                     string[] paraname = new string[2];
                     objSQLConnection = new PGSqlConnection(Convert.ToString(ConfigurationManager.AppSettings["pgSQLPassword"]));
                     int loccode = Convert.ToInt32(dt.Rows[0]["bi_loccode"]);
                     oCmd = new NpgsqlCommand("proc_update_miscellanious_demand");
                     oCmd.Parameters.AddWithValue("account_id", (sAccountId == null ? "" : sAccountId));
                     oCmd.Parameters.AddWithValue("rr_no", (RRNo == null ? "" : RRNo));
-                    oCmd.Parameters.AddWithValue("bill_no", (refundno == null ? "" : refundno));
+                    oCmd.Parameters.AddWithValue("bill_no", (billNo == null ? "" : billNo));
                     oCmd.Parameters.AddWithValue("loc_code", loccode);
                     objSQLConnection.Execute(oCmd, paraname, 0);
                 }
@@ -1389,7 +1384,7 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                 if (meterStatus != null)
                     presentMeterStatusID = Convert.ToInt32(meterStatus.Value);
                 int installationStatus = Convert.ToInt32(dt.Rows[0]["instalation_status"]);
-                Int16 tcsFalg = Convert.ToInt16(dt.Rows[0]["tcs_flag"] is DBNull ? 0 : Convert.ToInt16(dt.Rows[0]["tcs_flag"]));
+                Int16 tcsFlag = Convert.ToInt16(dt.Rows[0]["tcs_flag"] is DBNull ? 0 : Convert.ToInt16(dt.Rows[0]["tcs_flag"]));
                 int twoMeterFlag = dt.Rows[0]["two_mtr_flag"] is DBNull ? 0 : Convert.ToInt32(dt.Rows[0]["two_mtr_flag"]);
                 string prevReadingdate = Convert.ToString(dt.Rows[0]["bi_prvs_readingdate"]);
                 int meterChangeFlag = Convert.ToInt32(dt.Rows[0]["bi_mtr_xchng_flag"]);
@@ -1414,7 +1409,7 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
 
                 if (isExcluded)
                 {
-                    ErrorValidation calulateErrorValidation = new ErrorValidation()
+                    ErrorValidation errorValidation = new ErrorValidation()
                     {
                         columnName = "CONSUMER_ID",
                         columnNumber = "1",
@@ -1422,7 +1417,7 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                         message = $"Consumer Id {accountID} belong to {Tariff} is not allowed for bulk billing. Excluded category - {excludedTariffs} ",
                         Type = "KVAH"
                     };
-                    listErrorValidation.Add(calulateErrorValidation);
+                    listErrorValidation.Add(errorValidation);
                 }
 
                 // These values are already doubles, so the numeric parse checks normally pass. A
@@ -1431,7 +1426,7 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                 {
                     if (!decimal.TryParse(Convert.ToString(maxDemandKW), out decimal parsedValue))
                     {
-                        ErrorValidation calulateErrorValidation = new ErrorValidation()
+                        ErrorValidation errorValidation = new ErrorValidation()
                         {
                             columnName = "MAX_DEMAND_KW",
                             columnNumber = "3",
@@ -1439,7 +1434,7 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                             message = "MAX_DEMAND_KW should be numeric value",
                             Type = "MAX_DEMAND_KW should be numeric value"
                         };
-                        listErrorValidation.Add(calulateErrorValidation);
+                        listErrorValidation.Add(errorValidation);
                     }
                 }
 
@@ -1447,7 +1442,7 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                 {
                     if (!decimal.TryParse(Convert.ToString(maxDemandKva), out decimal parsedValue))
                     {
-                        ErrorValidation calulateErrorValidation = new ErrorValidation()
+                        ErrorValidation errorValidation = new ErrorValidation()
                         {
                             columnName = "MAX_DEMAND_KVA",
                             columnNumber = "6",
@@ -1455,13 +1450,13 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                             message = "MAX_DEMAND_KVA should be numeric value",
                             Type = "MAX_DEMAND_KVA should be numeric value"
                         };
-                        listErrorValidation.Add(calulateErrorValidation);
+                        listErrorValidation.Add(errorValidation);
                     }
                 }
 
                 if (Flag15Days == 1)
                 {
-                    ErrorValidation calulateErrorValidation = new ErrorValidation()
+                    ErrorValidation errorValidation = new ErrorValidation()
                     {
                         columnName = "CONSUMER_ID",
                         columnNumber = "1",
@@ -1469,14 +1464,14 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                         message = $"Consumer Id {accountID} Bill has been Issued on {Convert.ToDateTime(prevReadingdate).ToString("dd-MMM-yyyy")}, Cannot Proceed for Billing if the Billing Cycle is within 15 Days...",
                         Type = "KVAH"
                     };
-                    listErrorValidation.Add(calulateErrorValidation);
+                    listErrorValidation.Add(errorValidation);
                 }
 
                 // The location check is a prefix test. An office code of "12" accepts the location
                 // codes "1201" and "123".
                 if (!LocCode.StartsWith(officeCode))
                 {
-                    ErrorValidation calulateErrorValidation = new ErrorValidation()
+                    ErrorValidation errorValidation = new ErrorValidation()
                     {
                         columnName = "CONSUMER_ID",
                         columnNumber = "1",
@@ -1484,7 +1479,7 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                         message = $"Consumer ID {accountID} :  does not belong to your location ",
                         Type = "CONSUMER_ID"
                     };
-                    listErrorValidation.Add(calulateErrorValidation);
+                    listErrorValidation.Add(errorValidation);
                 }
 
                 // For IDF, DC and PROV statuses, readings are later replaced by the previous
@@ -1493,7 +1488,7 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                 {
                     if (ir > kwh)
                     {
-                        ErrorValidation calulateErrorValidation = new ErrorValidation()
+                        ErrorValidation errorValidation = new ErrorValidation()
                         {
                             columnName = "KWH",
                             columnNumber = "2",
@@ -1501,12 +1496,12 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                             message = $"Consumer ID {accountID} : KWH cannot be smaller than the existing KWH {ir}",
                             Type = "KWH"
                         };
-                        listErrorValidation.Add(calulateErrorValidation);
+                        listErrorValidation.Add(errorValidation);
                     }
 
                     if (readkvah > kvah)
                     {
-                        ErrorValidation calulateErrorValidation = new ErrorValidation()
+                        ErrorValidation errorValidation = new ErrorValidation()
                         {
                             columnName = "KVAH",
                             columnNumber = "4",
@@ -1514,7 +1509,7 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                             message = $"Consumer ID {accountID} : KVAH cannot be smaller than the existing KVAH {readkvah}",
                             Type = "KVAH"
                         };
-                        listErrorValidation.Add(calulateErrorValidation);
+                        listErrorValidation.Add(errorValidation);
                     }
 
                     // kVAh must not be below kWh unless the kVAh reading is unchanged. A zero kVAh
@@ -1523,7 +1518,7 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                     {
                         if(kvah!=readkvah)
                         {
-                            ErrorValidation calulateErrorValidation = new ErrorValidation()
+                            ErrorValidation errorValidation = new ErrorValidation()
                             {
                                 columnName = "KVAH",
                                 columnNumber = "4",
@@ -1531,7 +1526,7 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                                 message = $"Consumer ID {accountID} : KVAH cannot be smaller than the KWH entered {kwh}",
                                 Type = "KVAH"
                             };
-                            listErrorValidation.Add(calulateErrorValidation);
+                            listErrorValidation.Add(errorValidation);
                         }
 
                        
@@ -1541,7 +1536,7 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                 // status is allowed only for status 4. Both comparisons ignore case.
                 if (dt.Rows.Count > 0 && installationStatus.Equals(4) && !presentMeterStatus.Equals("OK (Disconnected)", StringComparison.OrdinalIgnoreCase))
                 {
-                    ErrorValidation calulateErrorValidation = new ErrorValidation()
+                    ErrorValidation errorValidation = new ErrorValidation()
                     {
                         columnName = "METER_STATUS",
                         columnNumber = "8",
@@ -1549,11 +1544,11 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                         message = $"Consumer ID {accountID} belongs to DC_NP bill METER_STATUS should be for this OK (DISCONNECTED)",
                         Type = "METER_STATUS"
                     };
-                    listErrorValidation.Add(calulateErrorValidation);
+                    listErrorValidation.Add(errorValidation);
                 }
                 if (dt.Rows.Count > 0 && !installationStatus.Equals(4) && presentMeterStatus.Equals("OK (Disconnected)", StringComparison.OrdinalIgnoreCase))
                 {
-                    ErrorValidation calulateErrorValidation = new ErrorValidation()
+                    ErrorValidation errorValidation = new ErrorValidation()
                     {
                         columnName = "METER_STATUS",
                         columnNumber = "8",
@@ -1561,13 +1556,13 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                         message = $"Consumer ID {accountID} does not belongs to DC_NP bill METER_STATUS should not be OK (DISCONNECTED)",
                         Type = "METER_STATUS"
                     };
-                    listErrorValidation.Add(calulateErrorValidation);
+                    listErrorValidation.Add(errorValidation);
                 }
                 // For kVA-billed consumers, kWh units above kVAh units are rejected. Example: 300
                 // kWh units against 280 kVAh units fails.
                 if ((TariffCategory == "HT" || TariffCode == 941) && UnitsConsumed > kvahUnits)
                 {
-                    ErrorValidation calulateErrorValidation = new ErrorValidation()
+                    ErrorValidation errorValidation = new ErrorValidation()
                     {
                         columnName = "KWH",
                         columnNumber = "2",
@@ -1575,12 +1570,12 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                         message = $"Consumer ID {accountID} : KWH Consumption {UnitsConsumed} cannot be greater than the KVAH Consumption {kvahUnits}",
                         Type = "KWH"
                     };
-                    listErrorValidation.Add(calulateErrorValidation);
+                    listErrorValidation.Add(errorValidation);
                 }
 
                 if (TODFlag == 1)
                 {
-                    ErrorValidation calulateErrorValidation = new ErrorValidation()
+                    ErrorValidation errorValidation = new ErrorValidation()
                     {
                         columnName = "CONSUMER_ID",
                         columnNumber = "1",
@@ -1588,11 +1583,11 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                         message = $"Consumer ID {accountID} : belongs to TOD, cannot get billed in the Bulk Billing",
                         Type = "CONSUMER_ID"
                     };
-                    listErrorValidation.Add(calulateErrorValidation);
+                    listErrorValidation.Add(errorValidation);
                 }
                 if (OAFlag == 1)
                 {
-                    ErrorValidation calulateErrorValidation = new ErrorValidation()
+                    ErrorValidation errorValidation = new ErrorValidation()
                     {
                         columnName = "CONSUMER_ID",
                         columnNumber = "1",
@@ -1600,12 +1595,12 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                         message = $"Consumer ID {accountID} : belongs to Open Access, cannot get billed in the Bulk Billing",
                         Type = "CONSUMER_ID"
                     };
-                    listErrorValidation.Add(calulateErrorValidation);
+                    listErrorValidation.Add(errorValidation);
                 }
                 // A two-meter flag of 1 is still allowed. Only values above 1 are rejected.
                 if (twoMeterFlag > 1)
                 {
-                    ErrorValidation calulateErrorValidation = new ErrorValidation()
+                    ErrorValidation errorValidation = new ErrorValidation()
                     {
                         columnName = "CONSUMER_ID",
                         columnNumber = "1",
@@ -1613,13 +1608,13 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                         message = $"Consumer ID {accountID} : having more than one meter ,cannot get billed in the Bulk Billing",
                         Type = "CONSUMER_ID"
                     };
-                    listErrorValidation.Add(calulateErrorValidation);
+                    listErrorValidation.Add(errorValidation);
                 }
                 // The DTC-failure flag and the status "OK (DTC Failure)" must agree in both
                 // directions.
                 if (dtcFailureFlag != 1 && presentMeterStatus.Equals("OK (DTC Failure)", StringComparison.OrdinalIgnoreCase))
                 {
-                    ErrorValidation calulateErrorValidation = new ErrorValidation()
+                    ErrorValidation errorValidation = new ErrorValidation()
                     {
                         columnName = "METER_STATUS",
                         columnNumber = "8",
@@ -1627,11 +1622,11 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                         message = $"Consumer ID {accountID} does not belong to DTC failure METER_STATUS should not be OK (DTC Failure)",
                         Type = "METER_STATUS"
                     };
-                    listErrorValidation.Add(calulateErrorValidation);
+                    listErrorValidation.Add(errorValidation);
                 }
                 if (dtcFailureFlag == 1 && !presentMeterStatus.Equals("OK (DTC Failure)", StringComparison.OrdinalIgnoreCase))
                 {
-                    ErrorValidation calulateErrorValidation = new ErrorValidation()
+                    ErrorValidation errorValidation = new ErrorValidation()
                     {
                         columnName = "METER_STATUS",
                         columnNumber = "8",
@@ -1639,12 +1634,12 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                         message = $"Consumer ID {accountID} belongs to DTC failure METER_STATUS should be OK (DTC Failure)",
                         Type = "METER_STATUS"
                     };
-                    listErrorValidation.Add(calulateErrorValidation);
+                    listErrorValidation.Add(errorValidation);
                 }
             }
             catch (Exception ex)
             {
-                ErrorValidation calulateErrorValidation = new ErrorValidation()
+                ErrorValidation errorValidation = new ErrorValidation()
                 {
                     columnName = "Exception",
                     columnNumber = "",
@@ -1652,7 +1647,7 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                     message = "Something went wrong while validating the details of Consumer ID",
                     Type = "Exception"
                 };
-                listErrorValidation.Add(calulateErrorValidation);
+                listErrorValidation.Add(errorValidation);
                 clsErrorLog.LogError(System.Reflection.MethodInfo.GetCurrentMethod().DeclaringType.Name,
                     System.Reflection.MethodInfo.GetCurrentMethod().Name, ex.Message, "BULKBILLING_VALIDATION_CONSOLE", ex.StackTrace);
 
@@ -1751,10 +1746,10 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
         }
 
         /// <summary>
-        /// Passes the validated JSON, the creator and the status ID to the insert procedure through
-        /// the "pgSqlSlave" connection. A non-numeric StatusID throws before any call is made.
+        /// Passes the validated JSON, the creator and the file ID to the insert procedure through
+        /// the "pgSqlSlave" connection. A non-numeric FileID throws before any call is made.
         /// </summary>
-        public DataTable InsertValidated_Data(string Json, string StatusID, int CRYBY)
+        public DataTable InsertValidated_Data(string Json, string FileID, int CRBY)
         {
             try
             {
@@ -1765,11 +1760,11 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                 ocmd.Parameters.Add(param);
 
                 NpgsqlParameter param1 = new NpgsqlParameter("crby", NpgsqlTypes.NpgsqlDbType.Integer);
-                param1.Value = Convert.ToInt32(CRYBY);
+                param1.Value = Convert.ToInt32(CRBY);
                 ocmd.Parameters.Add(param1);
 
                 NpgsqlParameter param2 = new NpgsqlParameter("srbd_id", NpgsqlTypes.NpgsqlDbType.Integer);
-                param2.Value = Convert.ToInt32(StatusID);
+                param2.Value = Convert.ToInt32(FileID);
                 ocmd.Parameters.Add(param2);
 
                 DataTable dt = objSQLConnection.FetchDataTable(ocmd);
