@@ -335,7 +335,6 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                 {
                     // StatusId 4 marks that every bill was a duplicate and nothing was saved.
                     objCalcDetails.StatusId = 4;
-                    objCalcDetails.message = objCalcDetails.message;
                 }
                 
             }
@@ -449,7 +448,7 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                 NpgsqlCommand objCmd = new NpgsqlCommand("bulk_bill_update_file_status");
                 // MRCode must be an integer string; an empty or non-numeric value throws here.
                 objCmd.Parameters.AddWithValue("mrcode", Convert.ToInt32(MRCode));
-                objCmd.Parameters.AddWithValue("readingday", Convert.ToString(dd));
+                objCmd.Parameters.AddWithValue("readingday", dd);
                 objCmd.Parameters.Add("status", NpgsqlDbType.Text);
                 objCmd.Parameters.Add("message", NpgsqlDbType.Text);
                 objCmd.Parameters["status"].Direction = System.Data.ParameterDirection.Output;

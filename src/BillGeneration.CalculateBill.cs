@@ -137,7 +137,6 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                         objCalc.OriginalIR = objCalc.IR;
 
                         objCalc.FR = objCalc.dPresentReading;
-                        objCalc.IR = objCalc.IR;
                         objCalc.KW_KVAH_FLAG = 2;
                     }
                     else
@@ -156,7 +155,6 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                     objCalc.OriginalIR = objCalc.IR;
 
                     objCalc.FR = objCalc.dPresentReading;
-                    objCalc.IR = objCalc.IR;
                     objCalc.KW_KVAH_FLAG = 2;
                 }
             }
@@ -176,7 +174,7 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
             if ((objCalc.TariffCode == 1111 || objCalc.TariffCode == 1112 || objCalc.TariffCode == 1113 || objCalc.TariffCode == 1121 || objCalc.TariffCode == 1311 || objCalc.TariffCode == 1511) && objCalc.dContractDemandKVA == 0)
             {
                 // Load in HP: for example, 7.46 kW gives 10 HP, plus any HP load.
-                objCalc.LoadinHP = objCalc.Loadkw / 0.746 + objCalc.LoadHp;
+                objCalc.LoadinHP = objCalc.Loadkw / objCalc.hpKw + objCalc.LoadHp;
 
                 ContractMinimumDemand = objCalc.LoadinHP;
                 ContractDemand = ContractMinimumDemand;
@@ -272,17 +270,13 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                     objCalc.dContractDemandKVA = Math.Round(objCalc.Loadkw / 0.90, 2);
                     objCalc.dContractKVALoad = objCalc.dContractDemandKVA;
                 }
-                objCalc.ConnldKw = objCalc.ConnldKw;
-                objCalc.ConnldHp = objCalc.ConnldHp;
                 // HP loads are converted at 0.746 kW per HP. For example, 2 kW plus 10 HP gives
                 // 9.46 kW.
-                objCalc.connected_load = objCalc.ConnldKw + (objCalc.ConnldHp * 0.746);
-                objCalc.Loadkw = objCalc.Loadkw;
-                objCalc.LoadHp = objCalc.LoadHp;
-                objCalc.Load = (objCalc.Loadkw + (objCalc.LoadHp * 0.746));
-                objCalc.LoadinHP = objCalc.Loadkw / 0.746 + objCalc.LoadHp;
-                objCalc.ActualLoadinKw = (objCalc.Loadkw + (objCalc.LoadHp * 0.746));
-                objCalc.ActualLoadinHP = objCalc.Loadkw / 0.746 + objCalc.LoadHp;
+                objCalc.connected_load = objCalc.ConnldKw + (objCalc.ConnldHp * objCalc.hpKw);
+                objCalc.Load = (objCalc.Loadkw + (objCalc.LoadHp * objCalc.hpKw));
+                objCalc.LoadinHP = objCalc.Loadkw / objCalc.hpKw + objCalc.LoadHp;
+                objCalc.ActualLoadinKw = (objCalc.Loadkw + (objCalc.LoadHp * objCalc.hpKw));
+                objCalc.ActualLoadinHP = objCalc.Loadkw / objCalc.hpKw + objCalc.LoadHp;
                 if (objCalc.ClientCode == 200)
                 {
                     objCalc.dContractKVALoad = RecordedContractDemand;
@@ -437,7 +431,7 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                     }
                 }
 
-                if (((objCalc.dTotalWheeledEnergy > (decimal)(0) ||
+                if (((objCalc.dTotalWheeledEnergy > 0 ||
                     objCalc.dOpenAccessConsumed > 0) && objCalc.ClientCode == 100))
                 {
                     clsGetECTax objclsGetECTax = new clsGetECTax();
@@ -1706,7 +1700,7 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                 // GJ applies only when the monthly average is within the threshold and the account
                 // is eligible. A zero average still qualifies for sTariff values containing "LT1"
                 // or "LT2".
-                if (divideunits <= Convert.ToDouble(objCalc.GruhaJyothiUnits) && (objCalc.GJ_is_eligible == 1) && (divideunits > 0 || objCalc.sTariff.Contains("LT2") || objCalc.sTariff.Contains("LT1")))
+                if (divideunits <= objCalc.GruhaJyothiUnits && (objCalc.GJ_is_eligible == 1) && (divideunits > 0 || objCalc.sTariff.Contains("LT2") || objCalc.sTariff.Contains("LT1")))
                 {
                     if (objCalc.sCurMnthMeterStatus == "3" || objCalc.sCurMnthMeterStatus == "5" || objCalc.sCurMnthMeterStatus == "36" || objCalc.sCurMnthMeterStatus == "37")
                     {
@@ -2076,7 +2070,6 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
 
                 objCalc.GOKforPrint = objGetGOKSubsidy.objclsGetGOKSubsidy.GOKforPrint;
                 objCalc.GOKAmnt = objGetGOKSubsidy.objclsGetGOKSubsidy.GOKAmnt;
-                objCalc.GOKforPrint = objCalc.GOKforPrint;
                 #endregion GOKSUBSIDY
 
                 #region CALCULATE CREDIT AMOUNT

@@ -117,7 +117,7 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
 
                 // Element 0 is the allocated bill number. Element 1 is always empty.
                 arrValues[0] = strBillNo;
-                arrValues[1] = Convert.ToString("");
+                arrValues[1] = "";
                 return arrValues;
 
             }
@@ -140,7 +140,7 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
             {
                 PGSqlConnection objCon = new PGSqlConnection(Convert.ToString(ConfigurationManager.AppSettings["pgSQLPassword"]), "pgSqlSlave");
                 NpgsqlCommand command = new NpgsqlCommand("billgeneration_check_imgcapture");
-                command.Parameters.AddWithValue("meterstatus", Convert.ToInt32(MeterStatus));
+                command.Parameters.AddWithValue("meterstatus", MeterStatus);
                 DataTable dt = objCon.FetchDataTable(command);
                 int capture_flag = 0;
                 foreach (DataRow drow in dt.Rows)

@@ -127,7 +127,7 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                                             // Calculation runs only after the validated rows are
                                             // stored. Its errors are merged into the same list, so
                                             // they appear in the same report.
-                                            ValidateBulkFile calcResult = oCalculation.CalculateBulkBill(Convert.ToInt32(fileId), Convert.ToInt32(loccode), Convert.ToInt32(userId));
+                                            ValidateBulkFile calcResult = oCalculation.CalculateBulkBill(Convert.ToInt32(fileId), Convert.ToInt32(loccode), userId);
                                             if (calcResult.listErrorValidation?.Count > 0)
                                                 validate.listErrorValidation.AddRange(calcResult.listErrorValidation);
                                         }
@@ -139,7 +139,7 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                                             {
                                                 columnName = "GENERAL",
                                                 columnNumber = "",
-                                                rowNumber = Convert.ToString(""),
+                                                rowNumber = "",
                                                 message = resultval,
                                                 Type = "GENERAL"
                                             };
@@ -154,7 +154,7 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                                         {
                                             columnName = "GENERAL",
                                             columnNumber = "",
-                                            rowNumber = Convert.ToString(""),
+                                            rowNumber = "",
                                             message = resultval,
                                             Type = "GENERAL"
                                         };

@@ -524,7 +524,7 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
             DataTable dt = new DataTable();
             try
             {
-                PGSqlConnection objSQLConnection = new PGSqlConnection(Convert.ToString(ConfigurationManager.AppSettings["pgSQLPassword"]), ("pgSqlSlave"));
+                PGSqlConnection objSQLConnection = new PGSqlConnection(Convert.ToString(ConfigurationManager.AppSettings["pgSQLPassword"]), "pgSqlSlave");
                 NpgsqlCommand ocmd = new NpgsqlCommand("bulkfilegen_console_getpathename");
                 dt = objSQLConnection.FetchDataTable(ocmd);
             }
@@ -548,7 +548,7 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
         {
             try
             {
-                PGSqlConnection objSQLConnection = new PGSqlConnection(Convert.ToString(ConfigurationManager.AppSettings["pgSQLPassword"]), ("pgSqlSlave"));
+                PGSqlConnection objSQLConnection = new PGSqlConnection(Convert.ToString(ConfigurationManager.AppSettings["pgSQLPassword"]), "pgSqlSlave");
                 DataTable dt = new DataTable();
                 NpgsqlCommand oCmd = new NpgsqlCommand("sp_fetchmeterstatus_det");
                 dt = objSQLConnection.FetchDataTable(oCmd);
@@ -867,33 +867,32 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                         if (prevMeterStatusId == 2 && meterChangeFlag == 0)
                         {//CHANGE MTR
                             dtBillData.Rows[0]["new_meter_status"] = "2";
-                            // The ToUpper call has no effect on the digit string "2".
-                            meterStatus = listddlMeterStatus.FirstOrDefault(item => item.Value.Equals(Convert.ToString(2).ToUpper()));
+                            meterStatus = listddlMeterStatus.FirstOrDefault(item => item.Value.Equals("2"));
                             if (meterStatus != null)
-                                dtBillData.Rows[0]["new_meter_status_name"] = Convert.ToString(meterStatus.Text);
+                                dtBillData.Rows[0]["new_meter_status_name"] = meterStatus.Text;
                         }
                         if (prevMeterStatusId == 7 && meterChangeFlag == 0)
                         {//TEST KUTR
                             dtBillData.Rows[0]["new_meter_status"] = "7"; //TEST KUTR
-                            meterStatus = listddlMeterStatus.FirstOrDefault(item => item.Value.Equals(Convert.ToString(7)));
+                            meterStatus = listddlMeterStatus.FirstOrDefault(item => item.Value.Equals("7"));
                             if (meterStatus != null)
-                                dtBillData.Rows[0]["new_meter_status_name"] = Convert.ToString(meterStatus.Text);
+                                dtBillData.Rows[0]["new_meter_status_name"] = meterStatus.Text;
                         }
                     }
                     if (installationStatus == 4)
                     {//DC_NP
                         dtBillData.Rows[0]["new_meter_status"] = "36"; //OK (DISCONNECTED)
-                        meterStatus = listddlMeterStatus.FirstOrDefault(item => item.Value.Equals(Convert.ToString(36)));
+                        meterStatus = listddlMeterStatus.FirstOrDefault(item => item.Value.Equals("36"));
                         if (meterStatus != null)
-                            dtBillData.Rows[0]["new_meter_status_name"] = Convert.ToString(meterStatus.Text);
+                            dtBillData.Rows[0]["new_meter_status_name"] = meterStatus.Text;
 
                     }
                     if (dtcFailureFlag == 1)
                     {//DTC Failure
                         dtBillData.Rows[0]["new_meter_status"] = "37";
-                        meterStatus = listddlMeterStatus.FirstOrDefault(item => item.Value.Equals(Convert.ToString(37)));
+                        meterStatus = listddlMeterStatus.FirstOrDefault(item => item.Value.Equals("37"));
                         if (meterStatus != null)
-                            dtBillData.Rows[0]["new_meter_status_name"] = Convert.ToString(meterStatus.Text);
+                            dtBillData.Rows[0]["new_meter_status_name"] = meterStatus.Text;
                     }
 
                     // CLIENTCODE defaults to 200 when it is not set. A value that is not numeric
@@ -1082,14 +1081,14 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                     // from zero. Example: 125 kVA at 85% is 106.25, which rounds to 106.
                     if (lstBulkBill[0].HT_Seasonal_Flag == 1)
                     {
-                        lstBulkBill[0].dContractDemandKVA85Per = Convert.ToDouble(dtBillData.Rows[0]["contract_demand"]) * Convert.ToDouble(0.5);
+                        lstBulkBill[0].dContractDemandKVA85Per = Convert.ToDouble(dtBillData.Rows[0]["contract_demand"]) * 0.5;
                         lstBulkBill[0].dContractDemandKVA85Per = Math.Round(lstBulkBill[0].dContractDemandKVA85Per, MidpointRounding.AwayFromZero);
                     }
                     else
                     {
                         if (clientcode == 100)
                         {
-                            lstBulkBill[0].dContractDemandKVA85Per = Convert.ToDouble(dtBillData.Rows[0]["contract_demand"]) * Convert.ToDouble(0.85);
+                            lstBulkBill[0].dContractDemandKVA85Per = Convert.ToDouble(dtBillData.Rows[0]["contract_demand"]) * 0.85;
                             lstBulkBill[0].dContractDemandKVA85Per = Math.Round(lstBulkBill[0].dContractDemandKVA85Per, MidpointRounding.AwayFromZero);
                         }
                         else
@@ -1212,7 +1211,7 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                         oCmd.Parameters.AddWithValue("accountid", (sAccountId == null ? "" : sAccountId));
                         oCmd.Parameters.AddWithValue("rrno", (RRNo == null ? "" : RRNo));
                         oCmd.Parameters.AddWithValue("locationcode", Convert.ToString(locode));
-                        oCmd.Parameters.AddWithValue("reading_date", Convert.ToString(SearchReadingDate));
+                        oCmd.Parameters.AddWithValue("reading_date", SearchReadingDate);
                         oCmd.Parameters.Add("sStatus", NpgsqlTypes.NpgsqlDbType.Text);
                         oCmd.Parameters.Add("sMessage", NpgsqlTypes.NpgsqlDbType.Text);
                         oCmd.Parameters["sStatus"].Direction = ParameterDirection.Output;
@@ -1232,7 +1231,7 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                         oCmd.Parameters.AddWithValue("sAccountId", (sAccountId == null ? "" : sAccountId));
                         oCmd.Parameters.AddWithValue("rrno", (RRNo == null ? "" : RRNo));
                         oCmd.Parameters.AddWithValue("locationcode", Convert.ToString(locode));
-                        oCmd.Parameters.AddWithValue("in_reading_date", Convert.ToString(SearchReadingDate));
+                        oCmd.Parameters.AddWithValue("in_reading_date", SearchReadingDate);
                         oCmd.CommandTimeout = 300;
                         dt = objSQLConnection.FetchDataTable(oCmd);
                         if (dt.Rows.Count > 0)
@@ -1242,7 +1241,7 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                                 oCmd = new NpgsqlCommand("sp_check_xml_billdata");
                                 oCmd.Parameters.AddWithValue("accountid", dt.Rows[0]["bi_accountid"]);
                                 oCmd.Parameters.AddWithValue("readingdate", dt.Rows[0]["bi_reading_date"]);
-                                oCmd.Parameters.AddWithValue("role_id", Convert.ToInt32(CRBY));
+                                oCmd.Parameters.AddWithValue("role_id", CRBY);
                                 oCmd.Parameters.Add("sStatus", NpgsqlTypes.NpgsqlDbType.Text);
                                 oCmd.Parameters.Add("sMessage", NpgsqlTypes.NpgsqlDbType.Text);
                                 oCmd.Parameters["sStatus"].Direction = ParameterDirection.Output;
@@ -1753,14 +1752,14 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
         {
             try
             {
-                PGSqlConnection objSQLConnection = new PGSqlConnection(Convert.ToString(ConfigurationManager.AppSettings["pgSQLPassword"]), ("pgSqlSlave"));
+                PGSqlConnection objSQLConnection = new PGSqlConnection(Convert.ToString(ConfigurationManager.AppSettings["pgSQLPassword"]), "pgSqlSlave");
                 NpgsqlCommand ocmd = new NpgsqlCommand("insert_bulkfile_billing_details");
                 NpgsqlParameter param = new NpgsqlParameter("json_data", NpgsqlTypes.NpgsqlDbType.Text);
-                param.Value = Convert.ToString(Json);
+                param.Value = Json;
                 ocmd.Parameters.Add(param);
 
                 NpgsqlParameter param1 = new NpgsqlParameter("crby", NpgsqlTypes.NpgsqlDbType.Integer);
-                param1.Value = Convert.ToInt32(CRBY);
+                param1.Value = CRBY;
                 ocmd.Parameters.Add(param1);
 
                 NpgsqlParameter param2 = new NpgsqlParameter("srbd_id", NpgsqlTypes.NpgsqlDbType.Integer);
