@@ -466,7 +466,7 @@ CREATE FUNCTION bulkfilegen_updatestatus(message text, id integer, statusid inte
     SELECT '1'::text, 'Success'::text;
 $$ LANGUAGE sql;
 
--- Rates: units, energy, fixed and demand charges (tariff engine part 1)
+-- Rates: units, energy, fixed and demand charges
 -- EC: energy charge per unit on monthly unit slabs (slab bounds times the billed months and
 -- connections). FC: LT fixed charge per kW per month on kW slabs. DEMAND: HT demand charge per
 -- kVA per month. CABLETV_*: cable TV charge per pole / amplifier per month. EED_FACTOR and
@@ -482,9 +482,8 @@ INSERT INTO "TARIFF_RATES" ("TARIFF_CODE", "CHARGE_TYPE", "SLAB_FROM", "SLAB_TO"
     (332, 'EC', 0, NULL, 5.00),
     (0, 'CABLETV_POLE', 0, NULL, 10), (0, 'CABLETV_LINEAMP', 0, NULL, 25), (0, 'CABLETV_PASSAMP', 0, NULL, 15),
     (0, 'EED_FACTOR', 0, NULL, 2), (0, 'EEC_FACTOR', 0, NULL, 1);
--- END rates part 1
 
--- Rates: FAC, TOD, power factor, demand penalty, tax, electricity duty (tariff engine part 2)
+-- Rates: FAC, TOD, power factor, demand penalty, tax, electricity duty
 -- FAC per billed unit (client 100) and FAC_CONN per connection and billed month (other
 -- clients), by reading date; TOD_* per unit of each time slot; PF_LIMIT, and PF_PENALTY per unit
 -- for each 0.01 of PF below it; BMD_PENALTY per kVA (HT) or kW (LT) of demand above the limit
@@ -511,9 +510,8 @@ INSERT INTO "TARIFF_RATES" ("TARIFF_CODE", "CHARGE_TYPE", "SLAB_FROM", "SLAB_TO"
     (21, 'ED', 100, NULL, 0.20, '2000-01-01', NULL),
     (31, 'ED', 0, NULL, 0.30, '2000-01-01', NULL),
     (51, 'ED', 0, NULL, 0.40, '2000-01-01', NULL);
--- END rates part 2
 
--- Rates: rebates, credits, subsidy, surcharge, TMC, CT/PT (tariff engine part 3)
+-- Rates: rebates, credits, subsidy, surcharge, TMC, CT/PT
 -- REBATE_<id>: rebate per unit; ids 1 power loom, 2 charitable, 3 solar, 4 handicap, 5 IP set,
 -- 6 free light, 12 MSME; HT accounts pass their supply-voltage class in kV (33, 66).
 -- RURAL_REBATE per unit and connection; SRFTP per unit of export beyond consumption;
@@ -545,4 +543,3 @@ RETURNS TABLE(tds_id integer, tds_month text, declared_amount numeric, actual_am
      WHERE t."ACCOUNT_ID" = account_id
        AND t."TDS_MONTH" = date_trunc('month', reading_date)::date;
 $$ LANGUAGE sql STABLE;
--- END rates part 3

@@ -8,9 +8,9 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE.Tests
     /// <summary>
     /// FAC, TOD, PF and demand penalties, tax and electricity duty, worked out by
     /// BillGeneration.CalculateBill on a bill filled as BillCalculation fills it from a stored
-    /// row, against the rates of db/schema.sql (tariff engine part 2).
+    /// row, against the rates of db/schema.sql.
     /// </summary>
-    public class TariffPart2Tests
+    public class TariffPenaltyTaxAndDutyTests
     {
         // A normal-reading (status 3) single-meter bill of one month; ClientCode is copied
         // from the CLIENTCODE setting by BillCalculation, here it is set directly.
@@ -19,7 +19,7 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE.Tests
             return new BillGeneration
             {
                 ClientCode = clientCode, TariffCode = tariffCode, sTariff = sTariff, TariffCategory = category,
-                sAccountid = "CALC2-" + tariffCode, shiddenAccountid = "CALC2-" + tariffCode,
+                sAccountid = "DUTY-" + tariffCode, shiddenAccountid = "DUTY-" + tariffCode,
                 sCurMnthMeterStatus = "3", sReadingDate = "2025-06-15", prevreadingdate = "2025-05-15", ActualReadingDate = "2025-05-15",
                 IR = 1000, FR = 1000 + units, dPresentReading = 1000 + units, MeterConstant = 1, MeterConstantSecondary = 1,
                 BM_Month = 1, NoofConn = 1, InstalationStatus = 3, DateOfService = new DateTime(2010, 1, 1)

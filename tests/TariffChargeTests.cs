@@ -7,12 +7,12 @@ using ZALDENIX.PGSQL.DAL;
 
 namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE.Tests
 {
-    // Tariff engine part 1 (issue 4) through BillGeneration.CalculateBill, on the rates of
+    // Units, energy, fixed and demand charges through BillGeneration.CalculateBill, on the rates of
     // db/schema.sql: tariff 21 EC 0-100 @4, 100-200 @5.50, above @7, FC 0-1 kW @60, above @80;
     // 31 EC 0-50 @6, above @8, FC @100; 51 EC @6.50, DEMAND @250 per kVA; 332 EC @5; cable TV
     // line amplifier @25, pass amplifier @15; EED_FACTOR 2, EEC_FACTOR 1. Every figure asserted
     // is set before the FAC step, where the later calculators take over.
-    public class TariffPart1Tests
+    public class TariffChargeTests
     {
         // A stored row as BillCalculation.CalculateBulkBill maps it: client 200, one meter of
         // constant 1, live installation, 2 kW, one month read on the same day of the month.
@@ -20,7 +20,7 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE.Tests
         {
             return new BillGeneration
             {
-                ClientCode = 200, sAccountid = "CALC1-" + tariff, shiddenAccountid = "CALC1-" + tariff,
+                ClientCode = 200, sAccountid = "CHARGE-" + tariff, shiddenAccountid = "CHARGE-" + tariff,
                 TariffCode = tariff, sTariff = tariff == 21 ? "LT2A" : tariff == 31 ? "LT3" : tariff == 51 ? "HT2A" : "CATV",
                 TariffCategory = tariff == 51 ? "HT" : "LT", sCurMnthMeterStatus = status,
                 IR = ir, FR = fr, dPresentReading = fr, MeterConstant = 1, MeterConstantSecondary = 1,
@@ -194,7 +194,7 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE.Tests
         [Fact]
         public void GruhaJyothiPricesTheSubsidisedUnitsOnTheMainSlabRows()
         {
-            // As the caller sets up the call after the FAC step, which part 1 cannot yet reach.
+            // Set up as CalculateBill makes the call, after the FAC step.
             GetEC objEC = new GetEC { objclsGetEC = new clsGetEC { GJ_is_eligible = 1, Units = 116, lstGJ_ECSlabDetailsTemp = new List<clsGetEC> { new clsGetEC { ECUnitsSlab = 100, ECRateSlab = 4 }, new clsGetEC { ECUnitsSlab = 50, ECRateSlab = 5.5 } } } };
 
             objEC = objEC.CalculateEC(objEC);

@@ -10,10 +10,10 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE.Tests
     /// Rebates, credits, TDS and the net amount through BillGeneration.CalculateBill, on a row filled
     /// as BillCalculation.CalculateBulkBill maps a stored row (CLIENTCODE 200). Rates of db/schema.sql:
     /// tariff 21 bills 100 units and 5 kW with EC 400 (100 x 4), FC 380 (60 + 4 x 80), FAC 25 (one
-    /// connection-month) and duty 10 (100 x 0.10), 815 in all; part 3: rural rebate 0.50 a unit,
+    /// connection-month) and duty 10 (100 x 0.10), 815 in all; rural rebate 0.50 a unit,
     /// rebates a unit solar 0.50, power loom 1.25, MSME 0.30; CT/PT 1 100 a month; TMC 10 a kVA a month.
     /// </summary>
-    public class TariffPart3Tests
+    public class TariffRebateAndNetAmountTests
     {
         // LT2A, normal reading 1000 -> 1100 at meter constant 1 (100 units), one connection, one month.
         private static BillGeneration Row(string accountId, int installationStatus)
