@@ -643,7 +643,7 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
         public double BM_Month_temp { get; set; } = 0;
 
         /// <summary>
-        /// obj is created with every BillingGeneration instance, so it is never null right after
+        /// obj is created with every BillGeneration instance, so it is never null right after
         /// construction. Each bill gets its own BillingParametres instance. Assigning null later is
         /// still possible, because the setter is public.
         /// </summary>

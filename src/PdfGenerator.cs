@@ -15,7 +15,6 @@ using System.Web;
 using System.Web.Mvc;
 using static ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE.BillGeneration;
 using RazorEngine;
-using RazorEngine.Configuration;
 using RazorEngine.Templating;
 
 

@@ -75,7 +75,7 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                 {
                     client.Connect();
                     // Walks the path one level at a time and creates any missing directory, e.g.
-                    // "a\\b" is checked as "/a" and then "/a/b". The check at 210 skips segments
+                    // "a\\b" is checked as "/a" and then "/a/b". The length check skips segments
                     // that are only slashes.
                     string[] dics = workingdirectory.Replace("//","/").Replace("\\", "/").Split('/');
                     string checkingDIR = string.Empty;

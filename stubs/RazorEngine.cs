@@ -12,12 +12,6 @@ namespace RazorEngine
         public static IRazorEngineService Razor { get; } = new RazorEngineService();
     }
 }
-namespace RazorEngine.Configuration
-{
-    public static class NamespacePlaceholder
-    {
-    }
-}
 namespace RazorEngine.Templating
 {
     public interface IRazorEngineService
