@@ -422,7 +422,7 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                     objCalcDetails.StatusId = 1;
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 objDAL.RollBackTrans();
                 // Rethrown with `throw;` so the original stack trace reaches SaveBulkBill's

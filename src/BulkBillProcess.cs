@@ -24,13 +24,9 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
         /// </summary>
         public void ProcessFile()
         {
-            DataTable dtable = new DataTable();
-            string filename = ConfigurationManager.AppSettings["FILENAME"];
             int validationStatus = 0;
-            int dwnldform = 0;
             string fileId = string.Empty;
             string excelPath = string.Empty;
-            string[] arrResult = new string[3];
             var validate = new ValidateBulkFile();
             try
             {
@@ -39,8 +35,6 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
 
                 DataTable dt = validate.FetchFileStatus();//Get file pool           
                 Console.WriteLine("Fetching File record");
-                string localDownloadPath = ConfigurationManager.AppSettings["LOCALDOWNLOADFILEPATH"];
-                string[] arrvalues = new string[3];
 
                 // An empty queue returns at once, before any row is marked as running.
                 if (dt.Rows.Count == 0)
@@ -58,7 +52,6 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                     foreach (DataRow drow in dt.Rows)
                     {
                         validationStatus = 0;
-                        dwnldform = 0;
                         string path = Convert.ToString(drow["fpath"]);
                         fileId = Convert.ToString(drow["FILEID"]);
                         string strupdateQry = string.Empty;
@@ -72,10 +65,10 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                         string password = ConfigurationManager.AppSettings["SFTPPASSWORD"];
                         string port = ConfigurationManager.AppSettings["SFTPPORT"];
                         string localpath = ConfigurationManager.AppSettings["LOCALPATH"];
-                        string filename1 = Convert.ToString(drow["filename"]);
+                        string filename = Convert.ToString(drow["filename"]);
                         string loccode = Convert.ToString(drow["loccodes"]);
                         int userId = Convert.ToInt32(drow["userid"]);
-                        excelPath = Path.Combine(localpath, filename1);
+                        excelPath = Path.Combine(localpath, filename);
                         SFTP sftp = new SFTP(ip, user, password, Convert.ToInt32(port));
                         Console.WriteLine("Downloading File record - " + fileId);
                         clsErrorLog.LogError(MethodBase.GetCurrentMethod().DeclaringType.Name, MethodBase.GetCurrentMethod().Name, path, "FILEPATH", excelPath);
@@ -87,7 +80,6 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                         if (result)
                         {
                             string resultval = string.Empty;
-                            dwnldform = 1;
                             Console.WriteLine("Processing File record of excel - " + fileId);
 
                             DataTable dtBulkBillingData = validate.ProcessData(excelPath);
@@ -169,7 +161,7 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                                     validationStatus = 3;
                                     resultval = "Failed";
                                     string errorPath = WriteErrorToFile(validate.listErrorValidation, userId);
-                                    bool status = SaveBulkBillHistory(loccode, validationStatus, "", errorPath, userId, resultval, "", Convert.ToInt32(fileId));
+                                    SaveBulkBillHistory(loccode, validationStatus, "", errorPath, userId, resultval, "", Convert.ToInt32(fileId));
                                 }
                             }
                         }
@@ -257,7 +249,6 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
             {
                 bool boolResult = false;
                 string[] arrResults = new string[2];
-                DataTable dt = new DataTable();
                 PGSqlConnection objCon = new PGSqlConnection(Convert.ToString(ConfigurationManager.AppSettings["pgSQLPassword"]));
                 NpgsqlCommand command = new NpgsqlCommand("bulkbilling_updatebilledhistory");
                 command.Parameters.AddWithValue("bbh_loccode", Convert.ToInt32(locCode));
@@ -292,8 +283,6 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
 
             try
             {
-
-                string cntnt = string.Empty;
 
                 //Dump on local SFTP location
                 String sftpDir = ConfigurationManager.AppSettings["LOCALPATH"] + "/BULKBILL_FILE/ValidationFile/";

@@ -16,7 +16,6 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
         //Writes the Error in to the file.............
         public static void LogError(string Pagename, string Eventname, string Error, string Errortype, string Stacktrace)
         {
-            string strLog = string.Empty;
             if (Convert.ToString(ConfigurationSettings.AppSettings["ERRORLOG_FILE"]) == "ON")
             {
                 FilePath = Convert.ToString(ConfigurationManager.AppSettings["ErrorLogPath"]);
@@ -76,9 +75,6 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                     sw.WriteLine("Stack Trace - " + Stacktrace);
                     sw.WriteLine("##################################################################");
                     sw.Close();
-                    // strLog is built only after a successful file write and is not read anywhere
-                    // below.
-                    strLog = Stacktrace + " in function '" + Eventname + "' of class file '" + Pagename + "' " + Environment.NewLine + Environment.NewLine;
                 }
                 catch (Exception)
                 {
@@ -106,7 +102,7 @@ namespace ZALDENIX.BULKBILLGENERATION.VALIDATIONCONSOLE
                     ObjpgSQLConnection.Execute(npgSqParams, param_names, 0);
 
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     // A database failure is rethrown to the caller, unlike a file failure.
                     throw;
